@@ -1,0 +1,59 @@
+using System;
+
+namespace EQBiathlon
+{
+	public class KESTransaction
+	{
+		private bool standing;
+
+		public int Number { get; set; }
+
+		public int Lane { get; set; }
+
+		public int Shots { get; set; }
+
+		public string ShotOrder { get; set; }
+
+		public string Flaps { get; set; }
+
+		public DateTime Time { get; set; }
+
+		public Guid UUID { get; set; }
+
+		public DateTime LastAction { get; set; }
+
+		public TimeSpan? ActionTime { get; set; }
+
+		public DateTime BeginningTime { get; set; }
+
+		public TimeSpan? UsedTime { get; set; }
+
+		public KESTransaction(bool standing, int Lane)
+		{
+			this.Lane = Lane;
+			this.standing = standing;
+		}
+
+		public void RemoveLastHitMiss()
+		{
+		}
+
+		public void AddMiss(string p)
+		{
+		}
+
+		public void AddHit(string p)
+		{
+		}
+
+		/// <summary>
+		/// Swaps 0 and 1 through a '#' placeholder so the two replacements don't undo each other;
+		/// e.g. "11000" becomes "00111". Other characters pass through unchanged. Throws if Flaps
+		/// is null.
+		/// </summary>
+		public string ToEQFlaps()
+		{
+			return Flaps.Replace('1', '#').Replace('0', '1').Replace('#', '0');
+		}
+	}
+}

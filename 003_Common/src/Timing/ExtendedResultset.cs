@@ -1,0 +1,10 @@
+namespace Common.Timing
+{
+
+    /// <summary>
+    /// Class representing a extended resultset returned for serie overall results
+    /// </summary>
+    public class ExtendedResultset : Resultset
+    {
+    }
+}

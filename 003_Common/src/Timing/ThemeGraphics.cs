@@ -1,0 +1,6 @@
+namespace Common.Timing
+{
+    public class ThemeGraphics
+    {
+    }
+}

@@ -1,0 +1,9 @@
+using System;
+
+namespace ImageServer
+{
+    static class Constants
+    {
+        public const string Version = "3.2.8";
+    }
+}

@@ -1,0 +1,18 @@
+/*
+ * Declares empty handlers for setting-changing and settings-saving events; the constructor
+ * attaches neither, so they do nothing.
+ */
+namespace ImageServer.Properties {
+    
+    internal sealed partial class Settings {
+        
+        public Settings() {
+        }
+        
+        private void SettingChangingEventHandler(object sender, global::System.Configuration.SettingChangingEventArgs e) {
+        }
+        
+        private void SettingsSavingEventHandler(object sender, global::System.ComponentModel.CancelEventArgs e) {
+        }
+    }
+}

@@ -1,7 +1,7 @@
 /*
  * Combines dictionaries: Merge writes every pair from its second argument into the first,
  * overwriting on key clashes. For example, {a:1,b:2} merged with {b:3,c:4} gives {a:1,b:3,c:4},
- * and the first dictionary itself is changed and returned.
+ * and the first dictionary itself is changed and returned. AddOrReplace sets one pair the same way.
  */
 using System.Collections.Generic;
 
@@ -24,6 +24,11 @@ namespace Common.Extensions
             }
 
             return source;
+        }
+
+        public static void AddOrReplace<TKey, TValue>(this Dictionary<TKey, TValue> source, TKey key, TValue value)
+        {
+            source[key] = value;
         }
 
         public static Dictionary<TKey, TValue> UnionJoin<TKey, TValue>(this Dictionary<TKey, TValue> source, Dictionary<TKey, TValue> destination)

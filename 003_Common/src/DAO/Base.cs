@@ -12,7 +12,8 @@ using Common.Timing;
 using System.Diagnostics;
 using Common.NewtonsoftCustomExtension;
 using Common.DAO.Proxy;
-namespace Common.DAO.version2 {
+using Common.Extensions;
+namespace Common.DAO {
 	public abstract class Base {
 		private static readonly ILog log = LogManager.GetLogger(typeof(Base));
 		private static readonly int logoffset = Config.GetAppSetting<int>("request_logoffset", 0);
@@ -60,7 +61,7 @@ namespace Common.DAO.version2 {
 			return memoryStream;
 		}
 
-		protected Stream request(HttpClient client, string path, HttpMethod method = null, StringContent data = null, bool ignoreproxy = false, bool compress = false) {
+		protected virtual Stream request(HttpClient client, string path, HttpMethod method = null, HttpContent data = null, bool ignoreproxy = false, bool compress = false, bool throwonnonsuccess = false) {
 			bool sendRequest = true;
 			string clientAdr = client.BaseAddress.ToString();
 			int clientError;
@@ -80,12 +81,13 @@ namespace Common.DAO.version2 {
 				}
 				if (sendRequest) {
 					try {
-						stream = doRequest(client, path, method ?? HttpMethod.Get, data, compress).Result;
+						stream = doRequest(client, path, method ?? HttpMethod.Get, data, compress, throwonnonsuccess).Result;
 						if (clientError > 0) lock (clientErrors) { clientErrors.AddOrReplace(clientAdr, 0); }
 					} catch (Exception e) {
 						log.WarnFormat("Client: {0} with path: {1} and method: {2}", client, path, method);
 						log.Error(e);
 						lock (clientErrors) { clientErrors.AddOrReplace(clientAdr, ++clientError); }
+						if (throwonnonsuccess) throw;
 						stream = proxy.Get(client, path, method);
 					} finally {
 						sw.Stop();
@@ -140,10 +142,10 @@ namespace Common.DAO.version2 {
 			}
 		}
 
-		protected Stream requestException(HttpClient client, string path, HttpMethod method = null, StringContent data = null, HttpRequestHeaders headers = null) {
+		protected Stream requestException(HttpClient client, string path, HttpMethod method = null, StringContent data = null, bool ignoreproxy = false, bool compress = false, HttpRequestHeaders headers = null) {
 			Stream stream = null;
 			try {
-				stream = doRequestException(client, path, method ?? HttpMethod.Get, data, headers).Result;
+				stream = doRequestException(client, path, method ?? HttpMethod.Get, data, compress, headers).Result;
 			}
 			catch {
 				throw;
@@ -151,7 +153,7 @@ namespace Common.DAO.version2 {
 			return stream;
 		}
 
-		private async System.Threading.Tasks.Task<Stream> doRequest(HttpClient client, string path, HttpMethod method, StringContent data = null, bool compress = false) {
+		private async System.Threading.Tasks.Task<Stream> doRequest(HttpClient client, string path, HttpMethod method, HttpContent data = null, bool compress = false, bool throwonnonsuccess = false) {
 			var sw = Stopwatch.StartNew();
 			var r = new HttpRequestMessage(method, String.Format("{0}{1}", client.BaseAddress, path));
 
@@ -185,6 +187,9 @@ namespace Common.DAO.version2 {
 			System.IO.Stream result;
 
 			response = await client.SendAsync(r).ConfigureAwait(continueOnCapturedContext: false);
+			if (throwonnonsuccess && !response.IsSuccessStatusCode) {
+				throw new Exception(response.StatusCode.ToString());
+			}
 			stream = await response.Content.ReadAsStreamAsync().ConfigureAwait(continueOnCapturedContext: false);
 
 			result = stream;
@@ -193,12 +198,15 @@ namespace Common.DAO.version2 {
 			return result;
 		}
 
-		private async System.Threading.Tasks.Task<Stream> doRequestException(HttpClient client, string path, HttpMethod method, StringContent data = null, HttpRequestHeaders headers = null) {
+		private async System.Threading.Tasks.Task<Stream> doRequestException(HttpClient client, string path, HttpMethod method, StringContent data = null, bool compress = false, HttpRequestHeaders headers = null) {
 			Stopwatch sw = new Stopwatch();
 			if (log.IsDebugEnabled) sw.Start();
 			var r = new HttpRequestMessage(method, String.Format("{0}{1}", client.BaseAddress, path));
 			if (method == HttpMethod.Post || method == HttpMethod.Put) {
 				r.Content = data;
+			}
+			if (compress) {
+				r.Headers.AcceptEncoding.Add(new StringWithQualityHeaderValue("gzip"));
 			}
 			if (headers != null) {
 				foreach (var header in headers) r.Headers.Add(header.Key, header.Value);

@@ -1,0 +1,9 @@
+namespace EQ
+{
+    /// <summary>
+    /// A device registered to a user (User.Devices)
+    /// </summary>
+    public class Device
+    {
+    }
+}

@@ -1,0 +1,11 @@
+namespace Common.Timing.Data
+{
+    /// <summary>
+    /// A timing station of an event
+    /// </summary>
+    public class Stasjon
+    {
+        public int UID { get; set; }
+        public string Navn { get; set; }
+    }
+}

@@ -28,6 +28,8 @@ namespace EQBiathlon
 
 		public TimeSpan? UsedTime { get; set; }
 
+		public bool Standing => standing;
+
 		public KESTransaction(bool standing, int Lane)
 		{
 			this.Lane = Lane;
@@ -38,12 +40,30 @@ namespace EQBiathlon
 		{
 		}
 
+		/// <summary>
+		/// Counts a shot, "0" in ShotOrder, and keeps the flaps the record carries (p, in KES
+		/// form). ActionTime is the time since LastAction.
+		/// </summary>
 		public void AddMiss(string p)
 		{
+			addShot("0", p);
 		}
 
+		/// <summary>
+		/// As AddMiss, with "1" in ShotOrder.
+		/// </summary>
 		public void AddHit(string p)
 		{
+			addShot("1", p);
+		}
+
+		private void addShot(string shot, string p)
+		{
+			Shots++;
+			ShotOrder += shot;
+			Flaps = p;
+			ActionTime = DateTime.Now - LastAction;
+			LastAction = DateTime.Now;
 		}
 
 		/// <summary>

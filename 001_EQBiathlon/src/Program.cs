@@ -14,6 +14,7 @@ namespace EQBiathlon
 		[STAThread]
 		private static void Main()
 		{
+			log4net.Config.XmlConfigurator.Configure();
 			Application.EnableVisualStyles();
 			Application.SetCompatibleTextRenderingDefault(defaultValue: false);
 			Task.Factory.StartNew(delegate

@@ -15,7 +15,7 @@ namespace Common.NewtonsoftCustomExtension
     {
         public override bool CanConvert(Type objectType)
         {
-            return objectType == typeof(IPAddress) || objectType == typeof(List<IPAddress>);
+            return typeof(IPAddress).IsAssignableFrom(objectType) || objectType == typeof(List<IPAddress>);
         }
 
         public override object ReadJson(JsonReader reader, Type objectType, object existingValue, JsonSerializer serializer)

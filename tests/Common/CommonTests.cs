@@ -1,0 +1,50 @@
+using Common;
+using Common.NewtonsoftCustomExtension;
+using Common.Timing;
+using Common.Utils;
+using Newtonsoft.Json;
+using System;
+using System.Configuration;
+using System.Collections.Generic;
+using System.Net;
+using Xunit;
+
+namespace Tests.Common
+{
+    public class CommonTests
+    {
+        [Fact]
+        public void ConfigReadsAndWritesAppSettings()
+        {
+            Assert.True(Config.GetAppSetting("debug", false));
+            Assert.Equal(5, Config.GetAppSetting("api_connection", 5));
+            Assert.Equal("none", Config.GetAppSetting("test_missing", "none"));
+
+            Config.SetAppSetting("test_number", 42);
+            var map = new ExeConfigurationFileMap { ExeConfigFilename = AppDomain.CurrentDomain.SetupInformation.ConfigurationFile };
+            var saved = ConfigurationManager.OpenMappedExeConfiguration(map, ConfigurationUserLevel.None);
+            Assert.Equal("42", saved.AppSettings.Settings["test_number"].Value);
+        }
+
+        [Fact]
+        public void VersionCheckNewerAndNotNewer()
+        {
+            ResultsStandIn.Ensure();
+            var newer = VersionCheck.CheckVersion("EQBiathlon", "2025-12-22-1100").Result;
+            Assert.True(newer.NewVersionExists);
+            Assert.Equal("2026-01-10-0900", newer.NewVersion);
+            Assert.False(VersionCheck.CheckVersion("EQBiathlon", "2026-01-10-0900").Result.NewVersionExists);
+        }
+
+        [Fact]
+        public void IPAddressConverterBothWays()
+        {
+            var access = new ApiAccess { IpAddresses = new List<IPAddress> { IPAddress.Parse("10.0.0.1"), IPAddress.IPv6Loopback } };
+            var json = JsonConvert.SerializeObject(access);
+            Assert.Contains("\"IpAddresses\":[\"10.0.0.1\",\"::1\"]", json);
+            Assert.Equal(access.IpAddresses, JsonConvert.DeserializeObject<ApiAccess>(json).IpAddresses);
+            Assert.Equal("\"127.0.0.1\"", JsonConvert.SerializeObject(IPAddress.Loopback, new IPAddressConverter()));
+            Assert.Equal(IPAddress.Loopback, JsonConvert.DeserializeObject<IPAddress>("\"127.0.0.1\"", new IPAddressConverter()));
+        }
+    }
+}

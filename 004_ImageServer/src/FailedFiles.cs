@@ -4,6 +4,7 @@ using System.IO;
 using log4net;
 using ImageServer.Classes;
 using System.Globalization;
+using Common;
 
 namespace ImageServer
 {
@@ -72,7 +73,7 @@ namespace ImageServer
                     img.Data = File.ReadAllBytes(fi.FullName);
                     var imageUpload = new ImageUpload();
 
-                    imageUpload.Post(img, "");
+                    imageUpload.Post(img, Program.EQServer.ApiAccessToken);
                     log.DebugFormat("Uploaded " + fi.Name);
                     fi.Delete();
                 }

@@ -11,6 +11,7 @@ using System.ServiceModel.Web;
 using System.ServiceModel.Description;
 using log4net;
 using System.Net.Sockets;
+using Common;
 
 namespace ImageServer
 {
@@ -125,12 +126,12 @@ namespace ImageServer
                         connectedToUranus = true;
                     }
                 }
+            }
 
-                if (!connectedToUranus)
-                {
-                    if (!checkVast())
-                        return;
-                }
+            if (!connectedToUranus)
+            {
+                if (!checkVast())
+                    return;
             }
 
             if (connectedToUranus == false)
@@ -212,7 +213,11 @@ namespace ImageServer
             ImageServer.Properties.Settings.Default.Save();
 
             // Try to connect again
-            checkVast();
+            if (checkVast())
+            {
+                this.Close();
+                this.DialogResult = DialogResult.OK;
+            }
             
         }
 

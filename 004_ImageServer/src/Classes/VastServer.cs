@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Net;
 using System.Text;
-using Common.Classes;
+using Common;
 
 namespace ImageServer.Classes
 {
@@ -109,6 +109,32 @@ namespace ImageServer.Classes
                 {
                     yield return item;
                 }
+            }
+        }
+
+        /// <summary>
+        /// Posts every image in queue to the results API with the access token of the EQ server.
+        /// A failed image is saved under its encoded name in the folder of failed uploads.
+        /// </summary>
+        public void Upload()
+        {
+            var imageUpload = new ImageUpload();
+            foreach (Image item in GetImageLists())
+            {
+                try
+                {
+                    imageUpload.Post(item, Program.EQServer.ApiAccessToken);
+                }
+                catch (Exception ex)
+                {
+                    log.Error(ex);
+                    string directory = Config.GetAppSetting("faileduploads", Directory.GetCurrentDirectory() + @"\failed");
+                    Directory.CreateDirectory(directory);
+                    File.WriteAllBytes(Path.Combine(directory, item.Name), item.Data);
+                    OnFailed(item.Name, ex);
+                }
+                processedCounter++;
+                onProcessedChanged();
             }
         }
 

@@ -5,6 +5,7 @@ namespace ImageServer.Classes
         CONNECTEDDIGEST = 1,
         CONNECTEDBASIC = 2,
         NOTFOUND = 0,
-        INVALIDUSER = -1
+        INVALIDUSER = -1,
+        STATUS_ERROR = -2
     }
 }

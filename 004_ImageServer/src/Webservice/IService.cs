@@ -2,7 +2,6 @@ using System.Collections.Concurrent;
 using System.IO;
 using System.ServiceModel;
 using System.ServiceModel.Web;
-using Common.Classes;
 
 namespace ImageServer.Webservice
 {

@@ -111,7 +111,7 @@ namespace EQBiathlon
 				lvLanes.Items.Add(new ListViewItem(new string[6]
 				{
 					t.Lane.ToString(),
-					t.Number.ToString(),
+					t.Number == 0 ? "" : t.Number.ToString(),
 					t.Standing ? "Standing" : "Prone",
 					t.Shots.ToString(),
 					t.Flaps == null ? "" : t.ToEQFlaps(),

@@ -1,0 +1,41 @@
+using Stubs.Kes;
+using System;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using Xunit;
+
+namespace Tests.Biathlon
+{
+    public class EQBiathlonForm1Tests
+    {
+        private static T control<T>(Form form, string name) where T : Control => (T)form.Controls.Find(name, true).Single();
+
+        [Fact]
+        public void Form1_ShowsTheLanesOfThePlayedSample()
+        {
+            KesLink.UseFreshLogFolder();
+            var kes = new KesServer(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "two-lanes.txt"), 0, 100);
+            kes.Start();
+            var form = new EQBiathlon.Form1();
+            try
+            {
+                form.Show();
+                control<TextBox>(form, "txtAddress").Text = "127.0.0.1:" + kes.Port;
+                control<Button>(form, "btnConnect").PerformClick();
+                var lanes = control<ListView>(form, "lvLanes");
+                string[] row(int i) => lanes.Items[i].SubItems.Cast<ListViewItem.ListViewSubItem>().Select(s => s.Text).ToArray();
+
+                Assert.True(KesLink.WaitFor(() => lanes.Items.Count == 2 && row(0)[5] != "" && row(1)[5] != "", 10000));
+                Assert.Equal(new[] { "1", "12", "Prone", "5", "11110" }, row(0).Take(5));
+                Assert.Equal(new[] { "2", "7", "Standing", "5", "01110" }, row(1).Take(5));
+                Assert.Equal(16, control<ListBox>(form, "lstRecords").Items.Cast<string>().Count(line => line != "8"));
+            }
+            finally
+            {
+                form.Close();
+                kes.Stop();
+            }
+        }
+    }
+}

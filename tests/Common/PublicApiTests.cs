@@ -61,6 +61,8 @@ namespace Tests.Common
             var to = DateTime.Today.AddHours(19);
             Assert.Equal(new[] { from.AddHours(1).AddSeconds(30), to.AddHours(-1) }, api.GetPass(101, 1, from, to, true).Select(p => p.Time));
             Assert.Equal(new[] { from.AddHours(1), from.AddHours(3.5) }, api.GetPass(101, 1, from, to, false).Select(p => p.Time));
+            // resumed 1 ms after a pass, that pass is not given again
+            Assert.Equal(new[] { to.AddHours(-1) }, api.GetPass(101, 1, from.AddHours(1).AddSeconds(30).AddMilliseconds(1), to, true).Select(p => p.Time));
         }
 
         [Fact]

@@ -9,6 +9,7 @@ using log4net;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Net.Http;
 using System.Text;
 
@@ -102,9 +103,14 @@ namespace Common.DAO
             return get<Timing.Data.Arrangement>(string.Format("Events/{0}", id));
         }
 
+        /// <summary>
+        /// The passes at a station within the period; its ends go with milliseconds, as a caller
+        /// resumes 1 ms after the last pass it had.
+        /// </summary>
         public List<Pass> GetPass(int eventId, int stationId, DateTime from, DateTime to, bool gpio)
         {
-            return get<List<Pass>>(string.Format("Events/{0}/Passes?station={1}&from={2}&to={3}&gpio={4}", eventId, stationId, convertDateTime(from), convertDateTime(to), gpio ? "true" : "false"));
+            const string format = "yyyy-MM-ddTHH:mm:ss.fff";
+            return get<List<Pass>>(string.Format("Events/{0}/Passes?station={1}&from={2}&to={3}&gpio={4}", eventId, stationId, from.ToString(format, CultureInfo.InvariantCulture), to.ToString(format, CultureInfo.InvariantCulture), gpio ? "true" : "false"));
         }
 
         /// <summary>

@@ -38,7 +38,6 @@ namespace LorbeRex
 			}
 
 			lStatus.Text = $"{deltaker.Fornavn} {deltaker.Etternavn}";
-			printDocument1.DocumentName = $"Diploma {deltaker.Startnummer}";
 			if (printDialog1.ShowDialog(this) == DialogResult.OK)
 			{
 				log.InfoFormat("Printing the diploma of bib {0} in event {1}", deltaker.Startnummer, arrangement.UID);

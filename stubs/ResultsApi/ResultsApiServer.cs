@@ -1,6 +1,6 @@
 /*
  * A stand-in for the results API (paths under /Api/v1/) and the version server (/Version/{app}),
- * both on one port on 127.0.0.1, answering from a JSON data file (see stubs/CONTRACT.tmp.md).
+ * both on one port on 127.0.0.1, answering from a JSON data file (the paths: README.md, "Stand-ins").
  * Data file times are relative to the day the stand-in starts: "Day" is a day offset (0 today, -1 yesterday), "Time" a time of day (HH:mm[:ss]).
  */
 using Newtonsoft.Json;

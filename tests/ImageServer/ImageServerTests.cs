@@ -182,6 +182,41 @@ namespace Tests.ImageServer
             Assert.Equal(s.Image.Data, File.ReadAllBytes(Path.Combine(ResultsStandIn.PhotoDir, s.Image.Name)));
         }
 
+        // Job 1: the status check starts the web service; a refused VAST login shows IP, user and
+        // password, and Connect saves them and goes on to the main window
+        [Fact]
+        public void StatusCheckAsksForTheVastUserAndConnectSavesIt()
+        {
+            global::ImageServer.Properties.Settings.Default.vastpassword = "old";
+            Program.VastServer.password = "wrong";
+            using (var window = new InitializeWindow())
+            {
+                int ticks = 0;
+                var timer = new Timer { Interval = 200 };
+                timer.Tick += (o, e) =>
+                {
+                    var password = window.Controls.Find("tbVastPassword", true)[0];
+                    if (++ticks > 100)
+                    {
+                        window.Close(); // a window that never goes on fails the test
+                    }
+                    else if (password.Visible && password.Text != "admin")
+                    {
+                        password.Text = "admin";
+                        ((Button)window.Controls.Find("bVastConnect", true)[0]).PerformClick();
+                    }
+                };
+                timer.Start();
+                var result = window.ShowDialog();
+                timer.Stop();
+                Assert.Equal(DialogResult.OK, result);
+            }
+            Assert.Equal(CommunicationState.Opened, Program.WebServiceHost.State);
+            Program.WebServiceHost.Close();
+            Assert.Equal("admin", global::ImageServer.Properties.Settings.Default.vastpassword);
+            Assert.Equal(VastStatus.CONNECTEDBASIC, Program.VastServer.Status);
+        }
+
         // Job 2: the web endpoint answers the frame as JPEG, or a 400x250 picture with the error
         [Fact]
         public void WebEndpointAnswersFrameOrErrorPicture()

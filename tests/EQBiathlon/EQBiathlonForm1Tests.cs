@@ -2,6 +2,7 @@ using Stubs.Kes;
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using Xunit;
 
@@ -10,6 +11,31 @@ namespace Tests.Biathlon
     public class EQBiathlonForm1Tests
     {
         private static T control<T>(Form form, string name) where T : Control => (T)form.Controls.Find(name, true).Single();
+
+        // At start a newer version on the version server is offered over the main window
+        [Fact]
+        public void Start_OffersTheNewerVersion()
+        {
+            ResultsStandIn.Ensure();
+            Form prompt = null;
+            int ticks = 0;
+            var timer = new Timer { Interval = 100 };
+            timer.Tick += (s, e) =>
+            {
+                var forms = Application.OpenForms.Cast<Form>().ToList();
+                prompt = prompt ?? forms.FirstOrDefault(f => f.Text == "New version");
+                var main = forms.OfType<EQBiathlon.Form1>().FirstOrDefault();
+                if (main != null && (prompt != null || ++ticks > 100))
+                {
+                    timer.Stop();
+                    prompt?.BeginInvoke(new Action(() => prompt.DialogResult = DialogResult.No));
+                    main.Close();
+                }
+            };
+            timer.Start();
+            typeof(EQBiathlon.Program).GetMethod("Main", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null);
+            Assert.NotNull(prompt);
+        }
 
         [Fact]
         public void Form1_ShowsTheLanesOfThePlayedSample()

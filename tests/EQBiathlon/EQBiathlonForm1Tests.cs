@@ -3,6 +3,8 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Threading;
+using System.Threading.Tasks;
 using System.Windows.Forms;
 using Xunit;
 
@@ -18,22 +20,27 @@ namespace Tests.Biathlon
         {
             ResultsStandIn.Ensure();
             Form prompt = null;
-            int ticks = 0;
-            var timer = new Timer { Interval = 100 };
-            timer.Tick += (s, e) =>
+            // Watches from another thread: the prompt comes from the program's own worker thread
+            var watcher = Task.Run(delegate
             {
-                var forms = Application.OpenForms.Cast<Form>().ToList();
-                prompt = prompt ?? forms.FirstOrDefault(f => f.Text == "New version");
-                var main = forms.OfType<EQBiathlon.Form1>().FirstOrDefault();
-                if (main != null && (prompt != null || ++ticks > 100))
+                EQBiathlon.Form1 main = null;
+                for (int i = 0; i < 100 && (main == null || prompt == null); i++)
                 {
-                    timer.Stop();
-                    prompt?.BeginInvoke(new Action(() => prompt.DialogResult = DialogResult.No));
-                    main.Close();
+                    Thread.Sleep(100);
+                    var forms = Application.OpenForms.Cast<Form>().ToList();
+                    prompt = prompt ?? forms.FirstOrDefault(f => f.Text == "New version");
+                    main = main ?? forms.OfType<EQBiathlon.Form1>().FirstOrDefault();
                 }
-            };
-            timer.Start();
+                prompt?.BeginInvoke(new Action(() => prompt.DialogResult = DialogResult.No));
+                // the main window closes once the prompt has gone: Mono leaves it disabled until then
+                for (int i = 0; i < 50 && Application.OpenForms.Cast<Form>().Contains(prompt); i++)
+                {
+                    Thread.Sleep(100);
+                }
+                main?.BeginInvoke(new Action(main.Close));
+            });
             typeof(EQBiathlon.Program).GetMethod("Main", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null);
+            watcher.Wait();
             Assert.NotNull(prompt);
         }
 

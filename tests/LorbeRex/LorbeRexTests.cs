@@ -62,18 +62,25 @@ namespace Tests.LorbeRex
             global::LorbeRex.Properties.Settings.Default.UpgradeRequired = true;
             Form prompt = null;
             int ticks = 0;
+            bool answered = false;
             var timer = new Timer { Interval = 100 };
             timer.Tick += (s, e) =>
             {
                 var forms = Application.OpenForms.Cast<Form>().ToList();
                 prompt = prompt ?? forms.FirstOrDefault(f => f.Text == "New version");
                 var loginForm = forms.OfType<LoginForm>().FirstOrDefault();
-                if (loginForm != null && (prompt != null || ++ticks > 100))
+                if (loginForm == null || (prompt == null && ++ticks <= 100))
+                    return;
+                if (prompt != null && !answered)
                 {
-                    timer.Stop();
-                    prompt?.BeginInvoke(new Action(() => prompt.DialogResult = DialogResult.No));
-                    loginForm.DialogResult = DialogResult.Cancel; // the program ends without a login
+                    answered = true;
+                    prompt.BeginInvoke(new Action(() => prompt.DialogResult = DialogResult.No));
                 }
+                // the login closes once the prompt has gone: Mono leaves it disabled until then
+                if (forms.Contains(prompt) && ++ticks <= 150)
+                    return;
+                timer.Stop();
+                loginForm.DialogResult = DialogResult.Cancel; // the program ends without a login
             };
             timer.Start();
             typeof(Program).GetMethod("Main", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null);

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Text.RegularExpressions;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 
@@ -30,6 +31,14 @@ namespace EQBiathlon
 		private void btnConnect_Click(object sender, EventArgs e)
 		{
 			string address = txtAddress.Text.Trim();
+			// KESReader retries any other address for good, with the window locked
+			if (!address.StartsWith("COM") && !Regex.IsMatch(address, @"^[^:]+:\d{1,5}$"))
+			{
+				lblKeepAlive.Text = "The address must be COMx or host:port";
+				lblKeepAlive.Visible = true;
+				return;
+			}
+			lblKeepAlive.Visible = false;
 			txtAddress.Enabled = false;
 			btnConnect.Enabled = false;
 			btnConnect.Text = "Connecting";
@@ -43,6 +52,7 @@ namespace EQBiathlon
 				reader.ShootersNumber += (s, a) => onLane(a.lane, t => t.Number = a.number);
 				reader.Hit += (s, a) => onLane(a.lane, t => t.AddHit(a.flaps));
 				reader.Miss += (s, a) => onLane(a.lane, t => t.AddMiss(a.flaps));
+				reader.HitOrMiss += (s, a) => onLane(a.lane, t => t.RemoveLastHitMiss());
 				reader.Leave += (s, a) => onLane(a.lane, delegate (KESTransaction t)
 				{
 					t.Flaps = a.flaps;
@@ -70,7 +80,11 @@ namespace EQBiathlon
 
 		private void kesReader_NoKeepAlive(object sender, EventArgs e)
 		{
-			BeginInvoke(new Action(() => lblKeepAlive.Visible = true));
+			BeginInvoke(new Action(delegate
+			{
+				lblKeepAlive.Text = "No keepalive from KES";
+				lblKeepAlive.Visible = true;
+			}));
 		}
 
 		private void kesReader_LaneBeginning(object sender, KESEventArgs e)

@@ -36,8 +36,17 @@ namespace EQBiathlon
 			this.standing = standing;
 		}
 
+		/// <summary>
+		/// Takes back the last AddHit or AddMiss: one shot fewer and its character dropped from
+		/// ShotOrder. Flaps stay as the last record gave them. Nothing happens without a shot.
+		/// </summary>
 		public void RemoveLastHitMiss()
 		{
+			if (Shots > 0)
+			{
+				Shots--;
+				ShotOrder = ShotOrder.Substring(0, ShotOrder.Length - 1);
+			}
 		}
 
 		/// <summary>

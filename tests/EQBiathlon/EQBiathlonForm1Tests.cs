@@ -44,25 +44,36 @@ namespace Tests.Biathlon
             Assert.NotNull(prompt);
         }
 
+        // The sample with a type 3 record after lane 1's shots, which takes its last shot back
         [Fact]
         public void Form1_ShowsTheLanesOfThePlayedSample()
         {
-            KesLink.UseFreshLogFolder();
-            var kes = new KesServer(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "two-lanes.txt"), 0, 100);
+            string folder = KesLink.UseFreshLogFolder();
+            var records = File.ReadAllLines(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "two-lanes.txt")).ToList();
+            records.Insert(records.IndexOf("50100000000001"), "301");
+            Directory.CreateDirectory(folder);
+            File.WriteAllLines(Path.Combine(folder, "records.txt"), records);
+            var kes = new KesServer(Path.Combine(folder, "records.txt"), 0, 100);
             kes.Start();
             var form = new EQBiathlon.Form1();
             try
             {
                 form.Show();
-                control<TextBox>(form, "txtAddress").Text = "127.0.0.1:" + kes.Port;
-                control<Button>(form, "btnConnect").PerformClick();
+                var address = control<TextBox>(form, "txtAddress");
+                var connect = control<Button>(form, "btnConnect");
+                // an empty address (neither COMx nor host:port) starts no reader
+                connect.PerformClick();
+                Assert.True(address.Enabled && connect.Enabled);
+                Assert.Equal("The address must be COMx or host:port", control<Label>(form, "lblKeepAlive").Text);
+                address.Text = "127.0.0.1:" + kes.Port;
+                connect.PerformClick();
                 var lanes = control<ListView>(form, "lvLanes");
                 string[] row(int i) => lanes.Items[i].SubItems.Cast<ListViewItem.ListViewSubItem>().Select(s => s.Text).ToArray();
 
                 Assert.True(KesLink.WaitFor(() => lanes.Items.Count == 2 && row(0)[5] != "" && row(1)[5] != "", 10000));
-                Assert.Equal(new[] { "1", "12", "Prone", "5", "11110" }, row(0).Take(5));
+                Assert.Equal(new[] { "1", "12", "Prone", "4", "11110" }, row(0).Take(5));
                 Assert.Equal(new[] { "2", "7", "Standing", "5", "01110" }, row(1).Take(5));
-                Assert.Equal(16, control<ListBox>(form, "lstRecords").Items.Cast<string>().Count(line => line != "8"));
+                Assert.Equal(17, control<ListBox>(form, "lstRecords").Items.Cast<string>().Count(line => line != "8"));
             }
             finally
             {

@@ -22,6 +22,14 @@ namespace Tests.Biathlon
             Assert.Equal("11000", transaction.ToEQFlaps());
             Assert.True(transaction.LastAction >= start);
             Assert.InRange(transaction.ActionTime.Value, TimeSpan.Zero, TimeSpan.FromSeconds(1));
+
+            // the type 3 record takes back the last shot; without a shot it changes nothing
+            transaction.RemoveLastHitMiss();
+            Assert.Equal(2, transaction.Shots);
+            Assert.Equal("10", transaction.ShotOrder);
+            var empty = new KESTransaction(false, 1);
+            empty.RemoveLastHitMiss();
+            Assert.Equal(0, empty.Shots);
         }
     }
 }

@@ -30,7 +30,17 @@ namespace LorbeRex
 			if (arrangement == null)
 				return;
 
-			deltaker = PublicApi.Instance.GetContestantByBib(arrangement.UID, (int)nudBib.Value);
+			// A refused key (restarted API, or past its ValidTo) throws: the window stays open
+			try
+			{
+				deltaker = PublicApi.Instance.GetContestantByBib(arrangement.UID, (int)nudBib.Value);
+			}
+			catch (Exception ex)
+			{
+				log.ErrorFormat("Could not get bib {0} in event {1}: {2}", nudBib.Value, arrangement.UID, ex);
+				lStatus.Text = $"Could not get bib {nudBib.Value}: {ex.GetBaseException().Message}";
+				return;
+			}
 			if (deltaker == null)
 			{
 				lStatus.Text = $"No contestant with bib {nudBib.Value}";

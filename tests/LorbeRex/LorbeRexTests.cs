@@ -123,6 +123,13 @@ namespace Tests.LorbeRex
                 f.bPrint.PerformClick();
                 Assert.Equal("No contestant with bib 99", f.lStatus.Text);
                 Assert.Null(f.deltaker);
+
+                // a key the API doesn't know: the status line says so and the window stays open
+                PublicApi.Instance.SetHeader("apikey", "unknown");
+                f.nudBib.Value = 2;
+                f.bPrint.PerformClick();
+                Assert.StartsWith("Could not get bib 2", f.lStatus.Text);
+                Assert.True(f.Visible);
             }
         }
 

@@ -34,7 +34,7 @@ namespace ImageServer
 
             Program.VastServer.QueueChanged += (s, a) => onUi(() => { lQueued.Text = "Queued: " + a.Data; showPending(); });
             Program.VastServer.UploadProcessed += (s, a) => onUi(() => { lProcessed.Text = "Processed: " + a.Data; showPending(); });
-            Program.VastServer.Failed += (s, a) => onUi(() => showMessage(a.Data));
+            Program.VastServer.Failed += (s, a) => onUi(() => { showMessage(a.Data); showPending(); });
 
             uploadThread = new Thread(uploadLoop) { IsBackground = true, Name = "Upload" };
             uploadThread.Start();

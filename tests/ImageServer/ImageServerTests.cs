@@ -183,38 +183,50 @@ namespace Tests.ImageServer
         }
 
         // Job 1: the status check starts the web service; a refused VAST login shows IP, user and
-        // password, and Connect saves them and goes on to the main window
+        // password, and Connect saves them (read back from the user's settings file) and goes on
         [Fact]
         public void StatusCheckAsksForTheVastUserAndConnectSavesIt()
         {
-            global::ImageServer.Properties.Settings.Default.vastpassword = "old";
-            Program.VastServer.password = "wrong";
-            using (var window = new InitializeWindow())
+            var settings = global::ImageServer.Properties.Settings.Default;
+            StandIns.StartVast("secret");
+            Program.VastServer.password = "admin"; // the default, which this stand-in refuses
+            try
             {
-                int ticks = 0;
-                var timer = new Timer { Interval = 200 };
-                timer.Tick += (o, e) =>
+                using (var window = new InitializeWindow())
                 {
-                    var password = window.Controls.Find("tbVastPassword", true)[0];
-                    if (++ticks > 100)
+                    int ticks = 0;
+                    var timer = new Timer { Interval = 200 };
+                    timer.Tick += (o, e) =>
                     {
-                        window.Close(); // a window that never goes on fails the test
-                    }
-                    else if (password.Visible && password.Text != "admin")
-                    {
-                        password.Text = "admin";
-                        ((Button)window.Controls.Find("bVastConnect", true)[0]).PerformClick();
-                    }
-                };
-                timer.Start();
-                var result = window.ShowDialog();
-                timer.Stop();
-                Assert.Equal(DialogResult.OK, result);
+                        var password = window.Controls.Find("tbVastPassword", true)[0];
+                        if (++ticks > 100)
+                        {
+                            window.Close(); // a window that never goes on fails the test
+                        }
+                        else if (password.Visible && password.Text != "secret")
+                        {
+                            password.Text = "secret";
+                            ((Button)window.Controls.Find("bVastConnect", true)[0]).PerformClick();
+                        }
+                    };
+                    timer.Start();
+                    var result = window.ShowDialog();
+                    timer.Stop();
+                    Assert.Equal(DialogResult.OK, result);
+                }
+                Assert.Equal(CommunicationState.Opened, Program.WebServiceHost.State);
+                Program.WebServiceHost.Close();
+                Assert.Equal(VastStatus.CONNECTEDBASIC, Program.VastServer.Status);
+                settings.Reload();
+                Assert.Equal("secret", settings.vastpassword);
             }
-            Assert.Equal(CommunicationState.Opened, Program.WebServiceHost.State);
-            Program.WebServiceHost.Close();
-            Assert.Equal("admin", global::ImageServer.Properties.Settings.Default.vastpassword);
-            Assert.Equal(VastStatus.CONNECTEDBASIC, Program.VastServer.Status);
+            finally
+            {
+                // the next run's VastServer starts from the default again
+                settings.vastpassword = "admin";
+                settings.Save();
+                StandIns.StartVast("admin");
+            }
         }
 
         // Job 2: the web endpoint answers the frame as JPEG, or a 400x250 picture with the error

@@ -23,8 +23,7 @@ namespace Tests.ImageServer
             ResultsStandIn.Ensure();
             if (vast == null)
             {
-                vast = new VideoServer(3454, "admin", "admin", new[] { 1, 2, 3, 4 }, new DateTime(2020, 1, 1, 0, 0, 0, DateTimeKind.Utc));
-                vast.Start();
+                StartVast("admin");
             }
             if (Program.EQServer == null)
             {
@@ -32,6 +31,14 @@ namespace Tests.ImageServer
                 Assert.True(Program.EQServer.Connect("demo", "demo"));
             }
             Program.VastServer = new VastServer();
+        }
+
+        /// <summary>(Re)starts the VAST stand-in with the user admin and this password.</summary>
+        public static void StartVast(string password)
+        {
+            vast?.Stop();
+            vast = new VideoServer(3454, "admin", password, new[] { 1, 2, 3, 4 }, new DateTime(2020, 1, 1, 0, 0, 0, DateTimeKind.Utc));
+            vast.Start();
         }
 
         /// <summary>The fields the results stand-in stored beside a posted photo.</summary>

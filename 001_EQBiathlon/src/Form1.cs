@@ -34,7 +34,7 @@ namespace EQBiathlon
 			// KESReader retries any other address for good, with the window locked
 			if (!address.StartsWith("COM") && !Regex.IsMatch(address, @"^[^:]+:\d{1,5}$"))
 			{
-				lblKeepAlive.Text = "The address must be COMx or host:port";
+				lblKeepAlive.Text = "Enter COMx or host:port";
 				lblKeepAlive.Visible = true;
 				return;
 			}

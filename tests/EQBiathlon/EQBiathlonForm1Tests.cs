@@ -64,7 +64,7 @@ namespace Tests.Biathlon
                 // an empty address (neither COMx nor host:port) starts no reader
                 connect.PerformClick();
                 Assert.True(address.Enabled && connect.Enabled);
-                Assert.Equal("The address must be COMx or host:port", control<Label>(form, "lblKeepAlive").Text);
+                Assert.Equal("Enter COMx or host:port", control<Label>(form, "lblKeepAlive").Text);
                 address.Text = "127.0.0.1:" + kes.Port;
                 connect.PerformClick();
                 var lanes = control<ListView>(form, "lvLanes");

@@ -48,12 +48,12 @@ namespace Tests.Biathlon
         [Fact]
         public void Form1_ShowsTheLanesOfThePlayedSample()
         {
-            string folder = KesLink.UseFreshLogFolder();
+            KesLink.UseFreshLogFolder();
             var records = File.ReadAllLines(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "two-lanes.txt")).ToList();
             records.Insert(records.IndexOf("50100000000001"), "301");
-            Directory.CreateDirectory(folder);
-            File.WriteAllLines(Path.Combine(folder, "records.txt"), records);
-            var kes = new KesServer(Path.Combine(folder, "records.txt"), 0, 100);
+            string file = Path.GetTempFileName();
+            File.WriteAllLines(file, records);
+            var kes = new KesServer(file, 0, 100);
             kes.Start();
             var form = new EQBiathlon.Form1();
             try

@@ -55,9 +55,9 @@ namespace ImageServer
                     InitializeWindow.log.InfoFormat("Starting webserice on http://{0}:8282/", ip);
                     return true;
                 }
-                catch (AddressAccessDeniedException)
+                catch (AddressAccessDeniedException ex)
                 {
-                    ///Ignore
+                    InitializeWindow.log.Error(ex);
                 }
                 catch (Exception ex)
                 {
@@ -107,6 +107,7 @@ namespace ImageServer
 
                 if (sc == null || sc.Status != ServiceControllerStatus.Running)
                 {
+                    sc?.Dispose();
                     sc = new ServiceController(" Uranus Watch Dog");
                     try
                     {

@@ -23,9 +23,9 @@ namespace ImageServer.Classes
         private Settings settings;
         private Timer timer;
         /// <summary>
-        /// Makes a timer tick return at once while the previous run is still busy.
+        /// Makes a timer tick return at once while the direct run or the previous tick is still busy.
         /// </summary>
-        private bool timerRunning;
+        private volatile bool timerRunning;
 
         private DateTime? autoUpdateLastTime = null;
         private static readonly log4net.ILog log = log4net.LogManager.GetLogger(System.Reflection.MethodBase.GetCurrentMethod().DeclaringType);
@@ -47,7 +47,9 @@ namespace ImageServer.Classes
                 // direct run below starts first.
                 timer = new Timer(autoUploadHandler, null, new TimeSpan(0, 0, 5), new TimeSpan(0, 1, 0));
             }
+            timerRunning = true;
             process(s);
+            timerRunning = false;
         }
 
         void autoUploadHandler(object state)

@@ -148,7 +148,7 @@ namespace ImageServer.Classes
             {
 
                 // Only events from ten days back to four days ahead are requested.
-                events = PublicApi.Instance.GetEventsByUser(DateTime.Now.AddDays(-10), DateTime.Now.AddDays(4));
+                events = PublicApi.Instance.GetEventsByUser(DateTime.Now.AddDays(-10), DateTime.Now.AddDays(4)) ?? new List<Arrangement>();
                 log.DebugFormat("Fetched {0} events for user {1}", events.Count, Username);
                 if (events != null && events.Count > 0)
                 {

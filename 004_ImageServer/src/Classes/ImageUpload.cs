@@ -85,6 +85,7 @@ namespace ImageServer.Classes
                     requestFile.Write(fileContent, 0, fileContent.Length);
                 }
                 FtpWebResponse ftpWebResponse = (FtpWebResponse)ftpWebRequest.GetResponse();
+                ftpWebResponse.Close();
 
 
                 // The rename is sent only after the upload response has been read, so the file
@@ -97,6 +98,7 @@ namespace ImageServer.Classes
                 ftpMoveReq.KeepAlive = true;
                 ftpMoveReq.RenameTo = $"//{filename}";
                 FtpWebResponse ftpMoveRes = (FtpWebResponse)ftpMoveReq.GetResponse();
+                ftpMoveRes.Close();
                 return true;
             }
             catch

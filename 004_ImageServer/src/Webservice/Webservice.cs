@@ -58,11 +58,12 @@ namespace ImageServer.Webservice
             {
                 using (var bmp = new Bitmap(400, 250))
                 {
-                    var gfx = Graphics.FromImage(bmp);
-                    SolidBrush white = new SolidBrush(Color.White);
+                    using var gfx = Graphics.FromImage(bmp);
+                    using SolidBrush white = new SolidBrush(Color.White);
                     gfx.FillRectangle(white, new Rectangle(0, 0, bmp.Width, bmp.Height));
-                    SolidBrush brush = new SolidBrush(Color.Black);
-                    gfx.DrawString(error, new Font(FontFamily.GenericSerif, 12), brush, 10, 10);
+                    using SolidBrush brush = new SolidBrush(Color.Black);
+                    using Font font = new Font(FontFamily.GenericSerif, 12);
+                    gfx.DrawString(error, font, brush, 10, 10);
                     Stream image = new MemoryStream();
                     bmp.Save(image, ImageFormat.Jpeg);
                     // Rewind so the caller reads the picture from its first byte.
@@ -74,7 +75,8 @@ namespace ImageServer.Webservice
 
             // Any format GDI+ can decode is turned into JPEG here; bytes it cannot decode throw
             // out of the method.
-            Image tmpImage = Image.FromStream(new MemoryStream(data));
+            using MemoryStream source = new MemoryStream(data);
+            using Image tmpImage = Image.FromStream(source);
             Stream img = new MemoryStream();
             tmpImage.Save(img, ImageFormat.Jpeg);
             img.Seek(0, SeekOrigin.Begin);

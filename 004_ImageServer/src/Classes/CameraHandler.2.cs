@@ -73,6 +73,7 @@ namespace ImageServer.Classes
                 {
                     Image i = null;
                     bool somethingToDo = false;
+                    List<Image> toSend = new List<Image>();
                     while (queue.TryDequeue(out i))//Gather next list to do
                     {
                         //Download data set
@@ -92,19 +93,21 @@ namespace ImageServer.Classes
                             i.Width = (int)ds.Width;
                             i.Height = (int)ds.Height;
                             log.InfoFormat("Imagesize was retrieved {0} bytes ", i.Data.Length);
+                            toSend.Add(i);
                         }
                     }
                     if ((somethingToDo && !cancellationSource.IsCancellationRequested))//signals back if sometinhg to do
+                    {
+                        Processed?.Invoke(this, new EventArgsT<List<Image>>(toSend));
                         if (queue.IsEmpty)
                         {
-                            log.DebugFormat("Queue for camera {0} empty", i.CameraId);
+                            log.DebugFormat("Queue for camera {0} empty", id);
                         }
                         else
                         {
-                            Processed?.Invoke(this, new EventArgsT<List<Image>>(
-                            new List<Image>() { i }));
-                            log.DebugFormat("Queue for camera {0} was not empty", i.CameraId);
+                            log.DebugFormat("Queue for camera {0} was not empty", id);
                         }
+                    }
                 }
                 catch (Exception ex)
                 {

@@ -111,6 +111,7 @@ namespace ImageServer.Classes
                         catch (Exception ex)
                         {
                             log.Error(ex.Message, ex);
+                            continue;
                         }
                         toSend.Add(i);
                         if (cancellationSource.IsCancellationRequested)
@@ -118,15 +119,17 @@ namespace ImageServer.Classes
 
                     }
                     if (toSend.Count > 0 && !cancellationSource.IsCancellationRequested)//signals back if sometinhg to do
+                    {
+                        Processed?.Invoke(this, new EventArgsT<List<Image>>(toSend));
                         if (queue.IsEmpty)
                         {
                             log.DebugFormat("Queue for file was empty");
                         }
                         else
                         {
-                            Processed?.Invoke(this, new EventArgsT<List<Image>>(toSend));
                             log.DebugFormat("Queue for file was not empty");
                         }
+                    }
                 }
                 catch (Exception ex)
                 {

@@ -102,15 +102,17 @@ namespace ImageServer.Classes
                             return;
                     }
                     if (toSend.Count > 0 && !cancellationSource.IsCancellationRequested)//signals back if sometinhg to do
+                    {
+                        Processed?.Invoke(this, new EventArgsT<List<Image>>(toSend));
                         if (queue.IsEmpty)
                         {
                             log.DebugFormat("Queue for {0} was empty",id);
                         }
                         else
                         {
-                            Processed?.Invoke(this, new EventArgsT<List<Image>>(toSend));
                             log.DebugFormat("Queue for {0} was not empty",id);
                         }
+                    }
                 }
                 catch (Exception ex)
                 {

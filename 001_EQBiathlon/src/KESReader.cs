@@ -88,6 +88,7 @@ namespace EQBiathlon
 		{
 			try
 			{
+				client?.Close();
 				client = new TcpClient(address.Split(':')[0], int.Parse(address.Split(':')[1]));
 				// A read that gets nothing for 10 s throws, and readFromNetwork treats that as a
 				// lost link and reconnects.
@@ -399,7 +400,7 @@ namespace EQBiathlon
 
 		private void OnMiss(int lane, string flaps)
 		{
-			this.Miss?.Invoke(this, new KESEventArgs(KESEventArgs.KESTypes.Hit, lane, flaps));
+			this.Miss?.Invoke(this, new KESEventArgs(KESEventArgs.KESTypes.Miss, lane, flaps));
 		}
 
 		/// <summary>

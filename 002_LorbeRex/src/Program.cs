@@ -39,10 +39,11 @@ namespace LorbeRex
 				  {
 					  // A throwaway TopMost form is the owner, so the prompt shows above the login
 					  // window.
-					  if (MessageBox.Show(new Form
+					  using (Form owner = new Form
 					  {
 						  TopMost = true
-					  }, $"Version {versionInfo.NewVersion} available, do you want to download it?", "New version",
+					  })
+					  if (MessageBox.Show(owner, $"Version {versionInfo.NewVersion} available, do you want to download it?", "New version",
 					          MessageBoxButtons.YesNo) == DialogResult.Yes)
 					  {
 

@@ -36,7 +36,10 @@ namespace Common.CaldeTra
                 while (true)
                 {
                     Thread.Sleep(20000);
-                    foreach ((NotifyServer server, List<ClientSubscriptionRequest> clients) in clientSideSubscriptionsMap.Select(x => (x.Key, x.Value)))
+                    List<(NotifyServer, List<ClientSubscriptionRequest>)> subscriptions;
+                    lock (clientSideSubscriptionsMap)
+                        subscriptions = clientSideSubscriptionsMap.Select(x => (x.Key, x.Value.ToList())).ToList();
+                    foreach ((NotifyServer server, List<ClientSubscriptionRequest> clients) in subscriptions)
                     {
                         Task.Run(async () =>
                         {
@@ -107,20 +110,23 @@ namespace Common.CaldeTra
                     throw new ArgumentNullException("INotifyClient is null");
 
                 int idx;
-                if ((idx = serverSideClientSubscriptions.IndexOf(client)) >= 0)
+                lock (serverSideClientSubscriptions)
                 {
-                    var c = client.CallbackDisabled;
-                    var p = client.Parameters;
-                    var t = client.NotificationTypes;
-                    client = serverSideClientSubscriptions[idx];
-                    client.NotificationTypes = t;
-                    client.CallbackDisabled = c;
-                    client.Parameters = p;
-                }
-                else
-                {
-                    serverSideClientSubscriptions.Add(client);
-                    log.Info($"Added client {client} {client.Url} with NotificationTypes {string.Join(",", client.NotificationTypes)}");
+                    if ((idx = serverSideClientSubscriptions.IndexOf(client)) >= 0)
+                    {
+                        var c = client.CallbackDisabled;
+                        var p = client.Parameters;
+                        var t = client.NotificationTypes;
+                        client = serverSideClientSubscriptions[idx];
+                        client.NotificationTypes = t;
+                        client.CallbackDisabled = c;
+                        client.Parameters = p;
+                    }
+                    else
+                    {
+                        serverSideClientSubscriptions.Add(client);
+                        log.Info($"Added client {client} {client.Url} with NotificationTypes {string.Join(",", client.NotificationTypes)}");
+                    }
                 }
 
                 client.IsOnline = true;
@@ -129,12 +135,16 @@ namespace Common.CaldeTra
 
                 foreach (NotificationType type in client?.NotificationTypes)
                 {
-                    if (client.HttpMethod == HttpMethod.Post && !callbackData.ContainsKey(type))
-                        continue;
+                    Notification notification;
+                    lock (callbackData)
+                    {
+                        if (client.HttpMethod == HttpMethod.Post && !callbackData.ContainsKey(type))
+                            continue;
 
-                    Notification notification = new Notification(type, (object[])null);
-                    if (callbackData.ContainsKey(type))
-                        notification = new Notification(type, callbackData[type]);
+                        notification = new Notification(type, (object[])null);
+                        if (callbackData.ContainsKey(type))
+                            notification = new Notification(type, callbackData[type]);
+                    }
                     log.Debug($"Triggering callback to {client.Url} with NotificationType {type} and {notification.ParameterCount} objects");
                     client.Notify(notification);
                 }
@@ -148,7 +158,8 @@ namespace Common.CaldeTra
             {
                 log.Error(e);
                 log.Info($"Removed client {client} {client.Url} with NotificationTypes {string.Join(",", client.NotificationTypes)}");
-                serverSideClientSubscriptions?.Remove(client);
+                lock (serverSideClientSubscriptions)
+                    serverSideClientSubscriptions?.Remove(client);
                 return false;
             }
             return true;
@@ -171,19 +182,28 @@ namespace Common.CaldeTra
                 string types = client.NotificationTypes != null ? string.Join(",", client.NotificationTypes) : "NA";
                 log.Debug($"Register Client {client.CallbackUrl} with server {client.RegisterUrl} and parameters {parameters} and types {types}");
 
-                if (!clientSideSubscriptionsMap.ContainsKey(server))
-                    clientSideSubscriptionsMap.Add(server, new List<ClientSubscriptionRequest>());
+                lock (clientSideSubscriptionsMap)
+                {
+                    if (!clientSideSubscriptionsMap.ContainsKey(server))
+                        clientSideSubscriptionsMap.Add(server, new List<ClientSubscriptionRequest>());
+                    else
+                    {
+                        NotifyServer existing = clientSideSubscriptionsMap.Keys.First(x => x.Equals(server));
+                        server.Dispose();
+                        server = existing;
+                    }
 
-                int idx = clientSideSubscriptionsMap[server].IndexOf(client);
-                if (idx >= 0)
-                {
-                    clientSideSubscriptionsMap[server][idx].NotificationTypes = client.NotificationTypes.ToArray();
-                    clientSideSubscriptionsMap[server][idx].Parameters = client.Parameters;
-                }
-                else
-                {
-                    clientSideSubscriptionsMap[server].Add(client);
-                    log.Debug("Added Server " + client.RegisterUrl);
+                    int idx = clientSideSubscriptionsMap[server].IndexOf(client);
+                    if (idx >= 0)
+                    {
+                        clientSideSubscriptionsMap[server][idx].NotificationTypes = client.NotificationTypes.ToArray();
+                        clientSideSubscriptionsMap[server][idx].Parameters = client.Parameters;
+                    }
+                    else
+                    {
+                        clientSideSubscriptionsMap[server].Add(client);
+                        log.Debug("Added Server " + client.RegisterUrl);
+                    }
                 }
 
                 try
@@ -192,9 +212,10 @@ namespace Common.CaldeTra
                     if (result.StatusCode == HttpStatusCode.BadRequest)
                     {
                         log.Error($"StatusCode: {result.StatusCode}:{result.ReasonPhrase}:{result.Content.ReadAsStringAsync().Result} - Could not register client with Server {client.RegisterUrl}, Server rejected it.");
-                        if (clientSideSubscriptionsMap.ContainsKey(server))
-                            clientSideSubscriptionsMap[server].Remove(client);
-                        return;
+                        lock (clientSideSubscriptionsMap)
+                            if (clientSideSubscriptionsMap.ContainsKey(server))
+                                clientSideSubscriptionsMap[server].Remove(client);
+                        continue;
                     }
                     else
                         log.Info($"Successfully registered {client.GetType().Name} {client.CallbackUrl} [{(client.NotificationTypes != null ? string.Join(",", client.NotificationTypes) : "NA")}] with server {client.RegisterUrl}");
@@ -220,7 +241,9 @@ namespace Common.CaldeTra
         {
             if (notification == null) return;
 
-            var clients = serverSideClientSubscriptions.Where(x => x.IsOnline && x.NotificationTypes.Contains(notification.NotificationType));
+            List<INotifyClient> clients;
+            lock (serverSideClientSubscriptions)
+                clients = serverSideClientSubscriptions.Where(x => x.IsOnline && x.NotificationTypes.Contains(notification.NotificationType)).ToList();
             if (clients.Count() == 0) return;
 
             if (log.IsDebugEnabled)
@@ -236,7 +259,8 @@ namespace Common.CaldeTra
 
         public static void NotifyPatch(Notification notification)
         {
-            if (serverSideClientSubscriptions.Where(x => x.IsOnline && x.NotificationTypes.Contains(notification.NotificationType)).Count() == 0) return;
+            lock (serverSideClientSubscriptions)
+                if (serverSideClientSubscriptions.Where(x => x.IsOnline && x.NotificationTypes.Contains(notification.NotificationType)).Count() == 0) return;
 
             if (notification == null || notification.ParameterCount < 2) return;
 
@@ -253,55 +277,62 @@ namespace Common.CaldeTra
         public static void RegisterCallback(NotificationType notificationType, params object[] data)
         {
             log.Debug($"Register callback for {notificationType} with {data.Length} objects");
-            if (!callbackData.ContainsKey(notificationType))
-                callbackData.Add(notificationType, data);
-            else
-                callbackData[notificationType] = data;
+            lock (callbackData)
+            {
+                if (!callbackData.ContainsKey(notificationType))
+                    callbackData.Add(notificationType, data);
+                else
+                    callbackData[notificationType] = data;
+            }
         }
 
         public static bool HasClientsWithAnyType(params NotificationType[] types)
         {
-            return serverSideClientSubscriptions.Any(x => x.NotificationTypes.Any(y => types.Contains(y)));
+            lock (serverSideClientSubscriptions)
+                return serverSideClientSubscriptions.Any(x => x.NotificationTypes.Any(y => types.Contains(y)));
         }
 
         static void startQueue()
         {
-            if (queueTask != null)
+            lock (queue)
             {
-                queueEvent.Set();
-                return;
-            }
-
-            var ct = queueTaskCancel.Token;
-            queueTask = Task.Factory.StartNew(() =>
-            {
-                while (!ct.IsCancellationRequested)
+                if (queueTask != null)
                 {
-                    if (queue.Count == 0)
+                    queueEvent.Set();
+                    return;
+                }
+
+                var ct = queueTaskCancel.Token;
+                queueTask = Task.Factory.StartNew(() =>
+                {
+                    while (!ct.IsCancellationRequested)
                     {
                         queueEvent.Reset();
-                        queueEvent.WaitOne();
-                        continue;
-                    }
+                        if (queue.Count == 0)
+                        {
+                            queueEvent.WaitOne();
+                            continue;
+                        }
 
-                    while (queue.Count > 0)
+                        while (queue.Count > 0)
+                        {
+                            if (queue.TryDequeue(out Notification notification))
+                                notify(notification);
+                        }
+                    }
+                }, ct)
+                    .ContinueWith((t) =>
                     {
-                        if (queue.TryDequeue(out Notification notification))
-                            notify(notification);
-                    }
-                }
-            }, ct)
-                .ContinueWith((t) =>
-                {
-                    if (t.IsFaulted)
-                        log.Error("Notification Queue Task Faulted", t.Exception);
-                    if (t.IsCanceled)
-                        log.Info("Notification Queue Task Canceled");
-                    if (t.IsCompleted)
-                        log.Info("Notification Queue Task Completed");
+                        if (t.IsFaulted)
+                            log.Error("Notification Queue Task Faulted", t.Exception);
+                        if (t.IsCanceled)
+                            log.Info("Notification Queue Task Canceled");
+                        if (t.IsCompleted)
+                            log.Info("Notification Queue Task Completed");
 
-                    queueTask = null;
-                });
+                        queueTask = null;
+                    });
+            }
         }
 
         static void stopQueue()
@@ -320,7 +351,10 @@ namespace Common.CaldeTra
 
         static void notify(Notification notification)
         {
-            Parallel.ForEach(serverSideClientSubscriptions.Where(x => x.IsOnline && x.NotificationTypes.Contains(notification.NotificationType)), (client) =>
+            List<INotifyClient> clients;
+            lock (serverSideClientSubscriptions)
+                clients = serverSideClientSubscriptions.Where(x => x.IsOnline && x.NotificationTypes.Contains(notification.NotificationType)).ToList();
+            Parallel.ForEach(clients, (client) =>
             {
                 try
                 {

@@ -83,20 +83,23 @@ namespace Common.CaldeTra.Classes
 
         void startQueue()
         {
-            if (queueTask != null)
+            lock (queue)
             {
-                queueEvent.Set();
-                return;
-            }
-
-            var ct = queueTaskCancel.Token;
-            queueTask = Task.Factory.StartNew(() =>
-            {
-                while (!ct.IsCancellationRequested)
+                if (queueTask != null)
                 {
-                    processQueue();
+                    queueEvent.Set();
+                    return;
                 }
-            }, ct);
+
+                var ct = queueTaskCancel.Token;
+                queueTask = Task.Factory.StartNew(() =>
+                {
+                    while (!ct.IsCancellationRequested)
+                    {
+                        processQueue();
+                    }
+                }, ct);
+            }
         }
 
         void processQueue()
@@ -130,8 +133,8 @@ namespace Common.CaldeTra.Classes
 
             int idx = u.IndexOf('/', 9);
             if (idx < 9)
-                idx = url.Length;
-            return url.Substring(0, Math.Min(idx, url.Length - 1));
+                idx = u.Length;
+            return url.Substring(0, idx - (u.Length - url.Length));
         }
 
         public override bool Equals(object obj)

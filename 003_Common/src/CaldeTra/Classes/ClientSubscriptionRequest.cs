@@ -67,7 +67,7 @@ namespace Common.CaldeTra.Classes
 
         public override int GetHashCode()
         {
-            return RegisterUrl.GetHashCode() ^ CallbackUrl.GetHashCode() ^ HttpMethod.GetHashCode() ^ NotificationTypes.GetHashCode() ^ Timeout.GetHashCode();
+            return RegisterUrl.GetHashCode() ^ CallbackUrl.GetHashCode() ^ HttpMethod.GetHashCode() ^ string.Join(",", NotificationTypes).GetHashCode();
         }
 
         public virtual Task<HttpResponseMessage> SendSubscription(NotifyServer server)

@@ -28,13 +28,13 @@ namespace Common.CaldeTra.Classes
         public string Identifier
         {
             get => $"{client.BaseAddress}:{((INotifyClient)this).HttpMethod}:{string.Join("-", NotificationTypes)}";
-            set => Identifier = value;
+            set { }
         }
 
         public string Url
         {
             get => client?.BaseAddress.ToString();
-            set => Url = value;
+            set { }
         }
 
         public EQEnums.NotificationType[] NotificationTypes { get; set; }

@@ -33,7 +33,7 @@ namespace Common.CaldeTra.Classes
 
         public string GetParameterAtIndex(int idx = 0)
         {
-            if (this.Parameters[idx] is JsonElement)
+            if (ParameterCount > idx && this.Parameters[idx] is JsonElement)
                 return ((JsonElement)this.Parameters[idx]).ToString();
 
             return GetParameterAtIndex<string>(idx);

@@ -9,9 +9,9 @@ namespace Common.CaldeTra.Classes
 {
     public class NotifyClient : BaseClient, INotifyClient
     {
-        public string Url { get => client?.BaseAddress.ToString(); set => Url = value; }
+        public string Url { get => client?.BaseAddress.ToString(); set { } }
 
-        public string Identifier { get => $"{client.BaseAddress}:{((INotifyClient)this).HttpMethod}:{string.Join("-", NotificationTypes)}"; set => Identifier = value; }
+        public string Identifier { get => $"{client.BaseAddress}:{((INotifyClient)this).HttpMethod}:{string.Join("-", NotificationTypes)}"; set { } }
 
         public NotificationType[] NotificationTypes { get; set; }
 

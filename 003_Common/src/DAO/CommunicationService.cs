@@ -67,7 +67,7 @@ namespace Common.DAO
 
         public Stream GetMessagesByRecipientStream(string recipient, int newerThanMinutes = 60)
         {
-            string path = string.Format("api/Message/MessagesByRecipient?recipient={0}&newerThanMinutes={1}", recipient, newerThanMinutes);
+            string path = string.Format("api/Message/MessagesByRecipient?recipient={0}&newerThanMinutes={1}", Uri.EscapeDataString(recipient), newerThanMinutes);
             var contents = requestException(client, path, HttpMethod.Get);
 
             return contents;

@@ -71,7 +71,7 @@ namespace Common.DAO
 
         public Stream ForceSpeed(int eventId, int eduid, decimal metersprsecond)
         {
-            var path = string.Format("/ForceSpeed/{0}?eduid={1}&metersprsecond={2}", eventId, eduid, (metersprsecond));
+            var path = string.Format("/ForceSpeed/{0}?eduid={1}&metersprsecond={2}", eventId, eduid, metersprsecond.ToString(System.Globalization.CultureInfo.InvariantCulture));
             var content = new StringContent(string.Join(",", new object[] { eventId }), Encoding.UTF8, "application/json");
             return requestException(client, path, HttpMethod.Post);
         }

@@ -12,7 +12,7 @@ namespace Common.General
 
     public static void Destroy(HttpRequestBase request, HttpResponseBase response)
     {
-      HttpCookie cookie = request.Cookies.Get(Name);
+      HttpCookie cookie = request.Cookies.Get(Name) ?? new HttpCookie(Name);
       request.Cookies.Remove(Name);
 
       cookie.Expires = System.DateTime.Now.AddDays(-10);
@@ -45,7 +45,7 @@ namespace Common.General
       if (response == null || response.Cookies == null)
         return null;
       else
-        return response.Cookies[Name];
+        return response.Cookies.AllKeys.Contains(Name, System.StringComparer.OrdinalIgnoreCase) ? response.Cookies[Name] : null;
     }
 
     public static string ID(HttpRequestMessage request)

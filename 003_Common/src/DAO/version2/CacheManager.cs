@@ -64,11 +64,11 @@ namespace Common.DAO.version2 {
 				bool onlyshowfororganizer = false, List<int> organizerIds = null, string countryIso2 = "",
 				double? longitude = null, double? latitude = null, double? locationradius = 50000, bool? coordinategreedy = false,
 				bool graded = false, bool racequality = false) {
-			string path = string.Format("Event?from={0}&to={1}&query={2}&fromId={3}&toId={4}&dateorder={5}&take={6}&desc={7}&organizationId={8}" +
+			string path = string.Format(System.Globalization.CultureInfo.InvariantCulture, "Event?from={0}&to={1}&query={2}&fromId={3}&toId={4}&dateorder={5}&take={6}&desc={7}&organizationId={8}" +
 					"&regionIds={9}&levelIds={10}&sportIds={11}&onlyValidated={12}&publishedOnly={13}" +
 					"&onlyshowfororganizer={14}&organizerIds={15}&graded={16}&countryiso2={17}" +
 					"&longitude={18}&latitude={19}&locationradius={20}&coordinategreedy={21}&racequality={22}",
-					convertDateTime(from), convertDateTime(to), query, fromId, toId, dateorder, take, desc, organizationId,
+					convertDateTime(from), convertDateTime(to), Uri.EscapeDataString(query ?? ""), fromId, toId, dateorder, take, desc, organizationId,
 							string.Join(",", regionIds ?? new List<int>()), string.Join(",", levelIds ?? new List<int>()),
 							string.Join(",", sportIds ?? new List<int>()), onlyValidated, publishedOnly,
 							onlyshowfororganizer, string.Join(",", organizerIds ?? new List<int>()),

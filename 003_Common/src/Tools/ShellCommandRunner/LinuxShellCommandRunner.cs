@@ -16,8 +16,8 @@ namespace Common.Tools.ShellCommandRunner
             // A new GUID per call keeps concurrent runs from writing to the same file.
             string outputFile = Path.Combine(Path.GetTempPath(), System.Guid.NewGuid().ToString());
 
-            Process process = StartProcess(cmd, workingDirectory, outputFile);
-            process.WaitForExit();
+            using (Process process = StartProcess(cmd, workingDirectory, outputFile))
+                process.WaitForExit();
 
             output = string.Empty;
             // If the file is missing or cannot be read, output stays empty. A failed delete is
@@ -44,7 +44,7 @@ namespace Common.Tools.ShellCommandRunner
 
         public void RunWithNoWait(string cmd, string workingDirectory)
         {
-            StartProcess(cmd, workingDirectory);
+            StartProcess(cmd, workingDirectory).Dispose();
         }
 
         private Process StartProcess(string cmd, string workingDirectory, string redirectOutputFile = null)
@@ -64,7 +64,7 @@ namespace Common.Tools.ShellCommandRunner
             process.Start();
             // StartInfo sets no WorkingDirectory, so the shell itself changes directory before
             // running the command.
-            process.StandardInput.WriteLine("cd " + workingDirectory);
+            process.StandardInput.WriteLine("cd '" + workingDirectory?.Replace("'", "'\\''") + "'");
             if (redirectOutputFile != null)
             {
                 // The parentheses run the command in a subshell so that &> catches stdout and

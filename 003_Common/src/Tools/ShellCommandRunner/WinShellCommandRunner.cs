@@ -14,8 +14,8 @@ namespace Common.Tools.ShellCommandRunner
 		{
 			string outputFile = Path.Combine(Path.GetTempPath(), System.Guid.NewGuid().ToString());
 
-			Process process = StartProcess(cmd, workingDirectory, outputFile);
-			process.WaitForExit();
+			using (Process process = StartProcess(cmd, workingDirectory, outputFile))
+				process.WaitForExit();
 
 			output = string.Empty;
 			if (File.Exists(outputFile))
@@ -35,12 +35,13 @@ namespace Common.Tools.ShellCommandRunner
 		public void Run(string cmd, string workingDirectory)
 		{
 			// Waits for cmd.exe to exit; output goes to the inherited console and is not captured.
-			StartProcess(cmd, workingDirectory).WaitForExit();
+			using (Process process = StartProcess(cmd, workingDirectory))
+				process.WaitForExit();
 		}
 
 		public void RunWithNoWait(string cmd, string workingDirectory)
 		{
-			StartProcess(cmd, workingDirectory);
+			StartProcess(cmd, workingDirectory).Dispose();
 		}
 
 		private Process StartProcess(string cmd, string workingDirectory, string redirectOutputFile = null)

@@ -30,7 +30,7 @@ namespace Common.ActionResults
         {
             try
             {
-                string accepttype = request.Headers.Accept.ToString();
+                string accepttype = request.Headers.Accept.OrderByDescending(a => a.Quality ?? 1).Select(a => a.MediaType).FirstOrDefault() ?? "";
 
                 if (value == null)
                 {
@@ -74,14 +74,14 @@ namespace Common.ActionResults
 
                 return json(value, false, request);
             }
-            catch (Exception e) { log.Error(e); return new HttpResponseMessage(HttpStatusCode.InternalServerError) { Content = new StringContent(e.ToString()) }; }
+            catch (Exception e) { log.Error(e); return new HttpResponseMessage(HttpStatusCode.InternalServerError) { Content = new StringContent("Internal server error") }; }
         }
 
         public static HttpResponseMessage Create<T>(Stream value, HttpRequestMessage request, Func<T, string> formatter = null)
         {
             try
             {
-                string accepttype = request.Headers.Accept.ToString();
+                string accepttype = request.Headers.Accept.OrderByDescending(a => a.Quality ?? 1).Select(a => a.MediaType).FirstOrDefault() ?? "";
 
                 if (value == null)
                 {
@@ -126,7 +126,7 @@ namespace Common.ActionResults
 
 
             }
-            catch (Exception e) { log.Error(e); return new HttpResponseMessage(HttpStatusCode.InternalServerError) { Content = new StringContent(e.ToString()) }; }
+            catch (Exception e) { log.Error(e); return new HttpResponseMessage(HttpStatusCode.InternalServerError) { Content = new StringContent("Internal server error") }; }
         }
 
         static HttpResponseMessage xml<T>(Stream value, HttpRequestMessage request)
@@ -169,6 +169,10 @@ namespace Common.ActionResults
             if (fieldlist.Count > 0)
             {
                 content = new StringContent(CSV.FilteredResultsetPublic(value as Resultset, field, fieldlist), Encoding.UTF8, "text/csv");
+            }
+            else if (formatter == null)
+            {
+                return new HttpResponseMessage(HttpStatusCode.NotAcceptable);
             }
             else
             {
@@ -235,7 +239,7 @@ namespace Common.ActionResults
 
                         HttpResponseMessage response = new HttpResponseMessage(HttpStatusCode.OK);
                         response.Content = new StringContent("Ok");
-                        response.Content.Headers.ContentType = new MediaTypeHeaderValue("application/pdf");
+                        response.Content.Headers.ContentType = new MediaTypeHeaderValue("text/plain");
                         return response;
 
                     }

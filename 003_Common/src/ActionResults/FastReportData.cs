@@ -77,7 +77,7 @@ namespace Common.ActionResults
 
         private void setData(HttpRequestMessage request, List<Tuple<string, object>> parameters = null)
         {
-            reportLocale = (string)getHeader("ReportLocale", request, (string)null);
+            reportLocale = (string)getHeader("ReportLocale", request, reportLocale);
             reportTimeFormat = (string)getHeader("ReportTimeFormat", request, "");
 
             Parameters.Add("ClassNewPage", (bool)getHeader("ReportClassNewPage", request, false));
@@ -290,7 +290,7 @@ namespace Common.ActionResults
                             row.SetField("EventName", arr.Arrangement.Navn);
                             row.SetField("Rank", t.Plassering.Klasse);
                             row.SetField("ClassName", serie.Master.Klasser[time.Key].Navn);
-                            row.SetField("Club", (utover.Team.Navn ?? " " + utover.Klubb.Navn).Trim());
+                            row.SetField("Club", (utover.Team.Navn + " " + utover.Klubb.Navn).Trim());
                             row.SetField("Time", t.StatusTekst != "TIME" ? translateString("{rep." + t.StatusTekst + "}") : t.Formatert);
                             row.SetField("Points", t.SeriePoeng.ToString());
                             row.SetField("Used", t.SerieGjeldende);
@@ -860,14 +860,15 @@ namespace Common.ActionResults
                 row.SetField("ValidationTimeFormatted", "");
                 row.SetField("ValidationTimePassed", true);
 
-                if (sitem != null || (statistic != null && statistic.TryGetValue(string.Format("{1}-{0}", time.Deltaker.EtappeDeltaker[time.EtappeDeltakerUID].Etappe.UID, time.Deltaker.Klasse.UID), out sitem)))
+                StatisticItem rowitem = sitem;
+                if (rowitem != null || (statistic != null && statistic.TryGetValue(string.Format("{1}-{0}", time.Deltaker.EtappeDeltaker[time.EtappeDeltakerUID].Etappe.UID, time.Deltaker.Klasse.UID), out rowitem)))
                 {
-                    row.SetField("PriceType", sitem.priceType);
-                    row.SetField("PriceShare", sitem.priceShare);
+                    row.SetField("PriceType", rowitem.priceType);
+                    row.SetField("PriceShare", rowitem.priceShare);
 
-                    row.SetField("Price", sitem.isPrice(time.Plassering.Klasse));
+                    row.SetField("Price", rowitem.isPrice(time.Plassering.Klasse));
 
-                    if (!string.IsNullOrEmpty(sitem.validationType))
+                    if (!string.IsNullOrEmpty(rowitem.validationType))
                     {
                         row.SetField("ValidationTime", time.Diff.MerkeTid);
                         row.SetField("ValidationTimeFormatted", time.Diff.MerkeTidFormatert);
@@ -1099,10 +1100,21 @@ namespace Common.ActionResults
             for (int i = 0; i < report.Dictionary.AllObjects.OfType<FastReport.Data.TableDataSource>().Count(); i++)
             {
                 FastReport.Data.TableDataSource tableDataSource = report.Dictionary.AllObjects.OfType<FastReport.Data.TableDataSource>().ElementAt(i);
-                foreach (var param in Parameters)
+                // values go to the ODBC connection as '?' parameters in order of appearance, never into the SQL text
+                string keys = string.Join("|", Parameters.Keys.OrderByDescending(k => k.Length).Select(k => Regex.Escape(k)));
+                tableDataSource.SelectCommand = Regex.Replace(tableDataSource.SelectCommand, "':(" + keys + ")'|:(" + keys + ")", m =>
                 {
-                    tableDataSource.SelectCommand = tableDataSource.SelectCommand.Replace(":" + param.Key, param.Value.ToString().Replace("'", "''"));
-                }
+                    bool quoted = m.Groups[1].Success;
+                    object value = Parameters[quoted ? m.Groups[1].Value : m.Groups[2].Value];
+                    bool number = !quoted && value is int;
+                    tableDataSource.Parameters.Add(new FastReport.Data.CommandParameter()
+                    {
+                        Name = "p" + tableDataSource.Parameters.Count,
+                        DataType = (int)(number ? System.Data.Odbc.OdbcType.Int : System.Data.Odbc.OdbcType.NVarChar),
+                        Value = number ? value : value.ToString()
+                    });
+                    return "?";
+                });
 
 
             }

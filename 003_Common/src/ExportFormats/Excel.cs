@@ -23,7 +23,7 @@ namespace Common.ExportFormats
       List<string> resultRows = new List<string>();
 
       //Head
-      string head = $"Number;Firstname;Surname;Birthday;Gender;Club;Nation;Type;Class;Starttime;Finish;RankValue;ExitStatus;Rank;RankPoints;Participated;ContestantId;Team;TotalPoints;TotalTime;TotalTimeFormatted;TotalDiffTimeFormatted;BonusSeconds;ClassId";
+      string head = $"Number;Firstname;Surname;Birthday;Gender;Club;Nation;Type;Class;Starttime;Finish;RankValue;ExitStatus;Rank;RankPoints;Participated;ContestantId;Team;TotalPoints;TotalTime;TotalTimeFormatted;TotalDiffTimeFormatted;BonusSeconds;ClassId;IOCCountryCode";
 
       foreach (SerieArrangement item in serie.SerieArrangement.Values)
       {
@@ -94,7 +94,7 @@ namespace Common.ExportFormats
       List<string> resultRows = new List<string>();
 
       //Head
-      string head = $"Number;Firstname;Surname;Birthday;Gender;Club;Nation;Type;Class;Starttime;Finish;RankValue;ExitStatus;Rank;RankPoints;Participated;ContestantId;Team;TotalPoints;TotalTime;TotalTimeFormatted;TotalDiffTimeFormatted;BonusSeconds;ClassId";
+      string head = $"Number;Firstname;Surname;Birthday;Gender;Club;Nation;Type;Class;Starttime;Finish;RankValue;ExitStatus;Rank;RankPoints;Participated;ContestantId;Team;TotalPoints;TotalTime;TotalTimeFormatted;TotalDiffTimeFormatted;BonusSeconds;ClassId;IOCCountryCode";
 
       int counter = 0;
       foreach (KeyValuePair<int, Dictionary<int, SerieTid>> pass in items)

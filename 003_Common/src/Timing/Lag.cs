@@ -62,6 +62,9 @@ namespace Common.Timing
         {
             UID = l.UID;
             Navn = l.Navn;
+            Kortnavn = l.Kortnavn;
+            Leder = l.Leder;
+            Deltakere = l.Deltakere;
         }
 
         /// <summary>

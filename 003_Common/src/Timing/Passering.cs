@@ -67,6 +67,7 @@ namespace Common.Timing
                 this.StatusTekst = p.StatusTekst;
                 this.Status = p.Status;
                 this.StasjonsOppsettUID = p.StasjonsOppsettUID;
+                this.Formatert = p.Formatert;
 
                 if (p.Diff != null)
                 {

@@ -27,6 +27,8 @@ namespace Common.Timing
             Mime = t.Mime;
             Ext = t.Ext;
             Size = t.Size;
+            Time = t.Time;
+            OriginalName = t.OriginalName;
         }
 
         public Thumbnail(DeltakerBilde image, string resolution, string urlpath = "")

@@ -76,7 +76,7 @@ namespace Common.Timing
                 else
                 {
                     //points
-                    ulong p = (ulong)(int)Math.Ceiling(contestantPoint * pointResolution);
+                    ulong p = (ulong)Math.Max(0, (int)Math.Ceiling(contestantPoint * pointResolution));
 
                     //rounds
                     ulong r = (ulong)_rundenummer;

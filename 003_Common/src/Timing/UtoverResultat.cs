@@ -58,7 +58,7 @@ namespace Common.Timing
         public bool WebPubliseres { get; set; }
         public override int GetHashCode()
         {
-            return UID + EtappeDeltakerUID;
+            return EtappeDeltakerUID;
         }
 
         public override bool Equals(object obj)

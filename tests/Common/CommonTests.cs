@@ -1,4 +1,7 @@
 using Common;
+using Common.DAO;
+using WebProxy = Common.DAO.Proxy.WebProxy;
+using Common.General;
 using Common.NewtonsoftCustomExtension;
 using Common.Timing;
 using Common.Utils;
@@ -6,7 +9,13 @@ using Newtonsoft.Json;
 using System;
 using System.Configuration;
 using System.Collections.Generic;
+using System.Data;
+using System.Globalization;
+using System.IO;
 using System.Net;
+using System.Net.Http;
+using System.Reflection;
+using System.Threading;
 using Xunit;
 
 namespace Tests.Common
@@ -45,6 +54,14 @@ namespace Tests.Common
             Assert.Equal(access.IpAddresses, JsonConvert.DeserializeObject<ApiAccess>(json).IpAddresses);
             Assert.Equal("\"127.0.0.1\"", JsonConvert.SerializeObject(IPAddress.Loopback, new IPAddressConverter()));
             Assert.Equal(IPAddress.Loopback, JsonConvert.DeserializeObject<IPAddress>("\"127.0.0.1\"", new IPAddressConverter()));
+        }
+
+        [Fact]
+        public void RegionCopyAndPageAtThePageStart()
+        {
+            Assert.Equal("INN", new Region(new Region { UID = 3, Navn = "Innlandet", ShortName = "INN" }).ShortName);
+            Assert.Equal(2, new baseSet { Count = 20, Startat = 20 }.Page);
+            Assert.Equal(1, new baseSet { Count = 20, Startat = 19 }.Page);
         }
     }
 }

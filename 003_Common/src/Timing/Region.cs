@@ -46,6 +46,7 @@ namespace Common.Timing
 
             UID = r.UID;
             Navn = r.Navn;
+            ShortName = r.ShortName;
         }
     }
 }

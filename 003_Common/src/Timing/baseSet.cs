@@ -26,10 +26,11 @@ namespace Common.Timing
         {
             get
             {
-                // Startat 0 always means page 1. Startat 25 with Count 20 gives ceil(1.25) = 2.
+                // Startat 0 always means page 1. Startat 25 with Count 20 gives floor(1.25) + 1 = 2, as does
+                // Startat 20, the first item of page 2.
                 if (Startat != 0)
                 {
-                    return Math.Ceiling((Double)Startat / (Double)Count);
+                    return Math.Floor((Double)Startat / (Double)Count) + 1;
                 }
                 return (Double)1;
             }

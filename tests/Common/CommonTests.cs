@@ -57,6 +57,17 @@ namespace Tests.Common
         }
 
         [Fact]
+        public void CsvDoublesTheQualifier()
+        {
+            var table = new DataTable();
+            table.Columns.Add("size \"in\"");
+            table.Rows.Add("say \"5\" inch");
+            var csv = new StringWriter { NewLine = "\n" };
+            Rfc4180Writer.WriteDataTable(table, csv, true);
+            Assert.Equal("\"size \"\"in\"\"\"\n\"say \"\"5\"\" inch\"\n", csv.ToString());
+        }
+
+        [Fact]
         public void RegionCopyAndPageAtThePageStart()
         {
             Assert.Equal("INN", new Region(new Region { UID = 3, Navn = "Innlandet", ShortName = "INN" }).ShortName);

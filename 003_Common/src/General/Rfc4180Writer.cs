@@ -48,9 +48,9 @@ namespace Common.General
             if (textqualifier.Length == 0)
                 return value;
 
-            // Qualifier characters inside the value are removed before it is wrapped, so with the
-            // default quote, say "5" inch is written as "say 5 inch".
-            return textqualifier + value.Replace(textqualifier, "") + textqualifier;
+            // Qualifier characters inside the value are doubled before it is wrapped, so with the
+            // default quote, say "5" inch is written as "say ""5"" inch".
+            return textqualifier + value.Replace(textqualifier, textqualifier + textqualifier) + textqualifier;
         }
     }
 }

@@ -74,5 +74,13 @@ namespace Tests.Common
             Assert.Equal(2, new baseSet { Count = 20, Startat = 20 }.Page);
             Assert.Equal(1, new baseSet { Count = 20, Startat = 19 }.Page);
         }
+
+        [Fact]
+        public void ImportTimeWithAndWithoutDate()
+        {
+            var day = new DateTime(2024, 1, 1);
+            Assert.Equal(day.AddDays(1).AddHours(10), new ImportRowCollection { TimeFormat = "dd.MM.yyyy HH:mm:ss" }.GetDateTime("02.01.2024 10:00:00", day));
+            Assert.Equal(day.AddHours(10), new ImportRowCollection().GetDateTime("10:00:00", day));
+        }
     }
 }

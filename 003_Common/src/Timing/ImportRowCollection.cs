@@ -211,9 +211,13 @@ namespace Common.Timing
             }
 
             format = format.Replace("h", "H");
-            str = (date ?? DateTime.Now).ToString("yyyy-MM-dd ") + str;
+            if (format.IndexOfAny(new[] { 'y', 'M', 'd' }) < 0)
+            {
+                str = (date ?? DateTime.Now).ToString("yyyy-MM-dd ") + str;
+                format = "yyyy-MM-dd " + format;
+            }
 
-            if (DateTime.TryParseExact(str, "yyyy-MM-dd " + format, CultureInfo.InvariantCulture, DateTimeStyles.None, out DateTime value))
+            if (DateTime.TryParseExact(str, format, CultureInfo.InvariantCulture, DateTimeStyles.None, out DateTime value))
             {
                 return value;
             }

@@ -57,6 +57,14 @@ namespace Tests.Common
         }
 
         [Fact]
+        public void TimezoneOfTheRequestedZone()
+        {
+            var file = Path.GetTempFileName();
+            File.WriteAllText(file, "<supplementalData><windowsZones><mapTimezones><mapZone other=\"UTC\" territory=\"001\" type=\"Etc/UTC\"/></mapTimezones></windowsZones></supplementalData>");
+            Assert.Equal(TimeSpan.Zero, new OlsonTimezone(file).GetTimezoneInfo("Etc/UTC").BaseUtcOffset);
+        }
+
+        [Fact]
         public void CsvDoublesTheQualifier()
         {
             var table = new DataTable();

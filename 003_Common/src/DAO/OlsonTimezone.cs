@@ -44,12 +44,7 @@ namespace Common.DAO
         public TimeZoneInfo GetTimezoneInfo(string olsonTimezone)
         {
 
-            var tz = TimeZoneInfo.FindSystemTimeZoneById("W. Europe Standard Time");
-
-            if (tz != null)
-            {
-                return tz;
-            }
+            TimeZoneInfo tz = null;
 
             try
             {

@@ -90,5 +90,26 @@ namespace Tests.Common
             Assert.Equal(day.AddDays(1).AddHours(10), new ImportRowCollection { TimeFormat = "dd.MM.yyyy HH:mm:ss" }.GetDateTime("02.01.2024 10:00:00", day));
             Assert.Equal(day.AddHours(10), new ImportRowCollection().GetDateTime("10:00:00", day));
         }
+
+        [Fact]
+        public void SybaseDateInTheGivenCulture()
+        {
+            var current = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("nb-NO");
+            try
+            {
+                var date = new SybaseDate { basedate = new DateTime(2024, 1, 15, 13, 5, 9) };
+                var us = new CultureInfo("en-US");
+                Assert.Equal("1/15/2024", date.locale_date(us));
+                Assert.Equal("1:05:09 PM", date.locale_time(us));
+                Assert.Equal("Monday, January 15, 2024", date.locale_date_long(us));
+                Assert.Equal("Monday, January 15, 2024 1:05 PM", date.locale_datetime_full(us, true));
+                Assert.Equal("2024-01-15T13:05:09.000Z", date.iso_time());
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = current;
+            }
+        }
     }
 }

@@ -20,17 +20,17 @@ namespace Common.General
 
         public string locale_date(CultureInfo ci)
         {
-            return basedate.ToString(ci.DateTimeFormat.ShortDatePattern);
+            return basedate.ToString(ci.DateTimeFormat.ShortDatePattern, ci);
         }
 
         public string locale_time(CultureInfo ci)
         {
-            return basedate.ToString(ci.DateTimeFormat.LongTimePattern);
+            return basedate.ToString(ci.DateTimeFormat.LongTimePattern, ci);
         }
 
         public string locale_date_long(CultureInfo ci)
         {
-            return basedate.ToString(ci.DateTimeFormat.LongDatePattern);
+            return basedate.ToString(ci.DateTimeFormat.LongDatePattern, ci);
         }
 
         /// <summary>
@@ -40,7 +40,7 @@ namespace Common.General
         public string iso_time()
         {
             // ISO: 2020-12-19T22:00:00.000Z
-            return basedate.ToString("yyyy-MM-ddTHH:mm:ss.fffZ");
+            return basedate.ToString("yyyy-MM-ddTHH:mm:ss.fffZ", CultureInfo.InvariantCulture);
         }
 
         public string locale_datetime_full(CultureInfo ci, bool ignoreseconds = false)
@@ -55,7 +55,7 @@ namespace Common.General
                 formatstring = formatstring.Replace(":ss", "");
             }
 
-            return basedate.ToString(formatstring);
+            return basedate.ToString(formatstring, ci);
         }
     }
 }

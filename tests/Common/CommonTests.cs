@@ -111,5 +111,12 @@ namespace Tests.Common
                 Thread.CurrentThread.CurrentCulture = current;
             }
         }
+
+        [Fact]
+        public void ErrorStatusIsNoAnswer()
+        {
+            ResultsStandIn.Ensure();
+            Assert.Null(new SystemStatistics("http://127.0.0.1:5181/Api").GetServerStatus());
+        }
     }
 }

@@ -187,7 +187,7 @@ namespace Common.DAO {
 			System.IO.Stream result;
 
 			response = await client.SendAsync(r).ConfigureAwait(continueOnCapturedContext: false);
-			if (throwonnonsuccess && !response.IsSuccessStatusCode) {
+			if (!response.IsSuccessStatusCode) {
 				throw new Exception(response.StatusCode.ToString());
 			}
 			stream = await response.Content.ReadAsStreamAsync().ConfigureAwait(continueOnCapturedContext: false);

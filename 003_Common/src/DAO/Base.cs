@@ -109,9 +109,11 @@ namespace Common.DAO {
 			if (floodtime == 0) return false;
 			RequestStatistics requestStatistics = new RequestStatistics(path, method.ToString(), 0);
 			List<RequestStatistics> stats;
-			if (floodRequests.TryGetValue(requestStatistics.Key(), out stats)) {
-				log.DebugFormat("Request {0} has failed {1}/{3} times within the last {2} minutes", path, stats.Count, floodperiod, floodcount);
-				if (stats.Count > floodcount) return true;
+			lock (floodRequests) {
+				if (floodRequests.TryGetValue(requestStatistics.Key(), out stats)) {
+					log.DebugFormat("Request {0} has failed {1}/{3} times within the last {2} minutes", path, stats.Count, floodperiod, floodcount);
+					if (stats.Count > floodcount) return true;
+				}
 			}
 			return false;
 		}

@@ -118,5 +118,16 @@ namespace Tests.Common
             ResultsStandIn.Ensure();
             Assert.Null(new SystemStatistics("http://127.0.0.1:5181/Api").GetServerStatus());
         }
+
+        [Fact]
+        public void ProxyServesNoExpiredAnswer()
+        {
+            var proxy = new WebProxy();
+            // a TTL of -1 minute: each entry is past it as soon as it is cached
+            typeof(WebProxy).GetField("ttl", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(proxy, -1);
+            var client = new HttpClient { BaseAddress = new Uri("http://127.0.0.1:5181/") };
+            proxy.Add(client, "status", HttpMethod.Get, new MemoryStream(new byte[] { 1 }));
+            Assert.False(SpinWait.SpinUntil(() => proxy.Get(client, "status", HttpMethod.Get) != null, 1000));
+        }
     }
 }

@@ -89,7 +89,7 @@ namespace Common.DAO.Proxy {
 				if (queue.Count == 0) {
 					//wait for signal
 					queueEvent.Reset();
-					queueEvent.WaitOne();
+					if (queue.Count == 0) queueEvent.WaitOne();
 				} else {
 					while (queue.Count > 0) {
 						try {

@@ -60,18 +60,20 @@ namespace Common.DAO.Proxy {
 		}
 
 		private void startQueue() {
-			if (queueTask != null) {
-				//start a new run
-				queueEvent.Set();
-				return;
-			}
-			taskCancel = new CancellationTokenSource();
-			queueTask = Task.Factory.StartNew(() => {
-				while (!taskCancel.Token.IsCancellationRequested) {
-					if (taskCancel.Token.IsCancellationRequested) break;
-					processQueue();
+			lock (queue) {
+				if (queueTask != null) {
+					//start a new run
+					queueEvent.Set();
+					return;
 				}
-			}, taskCancel.Token).ContinueWith((t) => log.Error(t.Exception));
+				taskCancel = new CancellationTokenSource();
+				queueTask = Task.Factory.StartNew(() => {
+					while (!taskCancel.Token.IsCancellationRequested) {
+						if (taskCancel.Token.IsCancellationRequested) break;
+						processQueue();
+					}
+				}, taskCancel.Token).ContinueWith((t) => log.Error(t.Exception));
+			}
 		}
 
 		private void stopQueue() {

@@ -52,11 +52,13 @@ namespace Common.DAO.Proxy {
 		}
 
 		public Stream ToStream() {
-			if (Size != OriginalSize) {
-				data = decompress(data);
-				Size = OriginalSize;
+			lock (this) {
+				if (Size != OriginalSize) {
+					data = decompress(data);
+					Size = OriginalSize;
+				}
+				return new MemoryStream(data);
 			}
-			return new MemoryStream(data);
 		}
 
 		private static UInt64 calculateHash(string read) {

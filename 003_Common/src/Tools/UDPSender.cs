@@ -28,6 +28,7 @@ namespace Common.Tools
             foreach (var broadcast in broadcasts)
             {
                 var s = new UdpClient();
+                s.EnableBroadcast = true;
                 // Connect fixes the default remote endpoint, which is why send can call Send
                 // without naming a target.
                 s.Connect(new IPEndPoint(System.Net.IPAddress.Parse(broadcast), 10006));

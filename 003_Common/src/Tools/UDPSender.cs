@@ -58,10 +58,10 @@ namespace Common.Tools
             string[] pars = localIP.ToString().Split('.');
             string[] masks = localMask.ToString().Split('.');
             string broadcast =
-                (masks[0] == "0" ? "255" : pars[0]) + "." +
-                (masks[1] == "0" ? "255" : pars[1]) + "." +
-                (masks[2] == "0" ? "255" : pars[2]) + "." +
-                (masks[3] == "0" ? "255" : pars[3]);
+                (int.Parse(pars[0]) | (255 - int.Parse(masks[0]))) + "." +
+                (int.Parse(pars[1]) | (255 - int.Parse(masks[1]))) + "." +
+                (int.Parse(pars[2]) | (255 - int.Parse(masks[2]))) + "." +
+                (int.Parse(pars[3]) | (255 - int.Parse(masks[3])));
             return broadcast;
         }
 
@@ -77,10 +77,10 @@ namespace Common.Tools
                 string[] pars = localIP.ToString().Split('.');
                 string[] masks = localMask.ToString().Split('.');
                 string broadcast =
-                    (masks[0] == "0" ? "255" : pars[0]) + "." +
-                    (masks[1] == "0" ? "255" : pars[1]) + "." +
-                    (masks[2] == "0" ? "255" : pars[2]) + "." +
-                    (masks[3] == "0" ? "255" : pars[3]);
+                    (int.Parse(pars[0]) | (255 - int.Parse(masks[0]))) + "." +
+                    (int.Parse(pars[1]) | (255 - int.Parse(masks[1]))) + "." +
+                    (int.Parse(pars[2]) | (255 - int.Parse(masks[2]))) + "." +
+                    (int.Parse(pars[3]) | (255 - int.Parse(masks[3])));
                 ret.Add(broadcast);
             }
             return ret;

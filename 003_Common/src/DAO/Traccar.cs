@@ -31,7 +31,7 @@ namespace Common.DAO
 
         public Stream RegisterDevice(string deviceId, string deviceName)
         {
-            return requestException(client, "/Device/RegisterDevice?deviceId=" + deviceId + "&deviceName=" + deviceName, HttpMethod.Get);
+            return requestException(client, "/Device/RegisterDevice?deviceId=" + deviceId + "&deviceName=" + Uri.EscapeDataString(deviceName), HttpMethod.Get);
         }
 
         public Stream DeregisterDevice(string deviceId)
@@ -41,7 +41,7 @@ namespace Common.DAO
 
         public void CreateGroup(string groupname)
         {
-            requestException(client, "/group/CreateGroup?groupname=" + groupname, HttpMethod.Get);
+            requestException(client, "/group/CreateGroup?groupname=" + Uri.EscapeDataString(groupname), HttpMethod.Get);
         }
     }
 }

@@ -14,7 +14,7 @@ namespace Common.CaldeTra.Classes
 
             foreach (var p in parameters)
             {
-                var parameterValue = p.Replace("=", ":").Split(new char[] { ':' }, StringSplitOptions.RemoveEmptyEntries);
+                var parameterValue = p.Replace("=", ":").Split(new char[] { ':' }, 2, StringSplitOptions.RemoveEmptyEntries);
                 parameterValues.Add(new KeyValuePair<string, string>(parameterValue[0].ToLower(), parameterValue.Length == 2 ? parameterValue[1] : string.Empty));
             }
         }

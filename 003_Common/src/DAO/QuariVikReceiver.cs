@@ -39,7 +39,7 @@ namespace Common.DAO
             int contestantId = 0, decimal power = 0, decimal accuracy = 0, decimal bearing = 0, decimal altitude = 0, decimal speed = 0)
         {
             var epoch = (long)(timestamp - new DateTime(1970, 1, 1)).TotalMilliseconds;
-            var path = $"Add?timestamp={timestamp:yyyy-MM-ddTHH:mm:ss.fff}&utctime={epoch}&device={deviceId}&lat={decimalToString(latitude)}&lon={decimalToString(longitude)}&contestantid={contestantId}&power={decimalToString(power)}&accuracy={decimalToString(accuracy)}&bearing={decimalToString(bearing)}&altitude={decimalToString(altitude)}&speed={decimalToString(speed)}";
+            var path = $"Add?timestamp={timestamp.ToString("yyyy-MM-ddTHH:mm:ss.fff", CultureInfo.InvariantCulture)}&utctime={epoch}&device={deviceId}&lat={decimalToString(latitude)}&lon={decimalToString(longitude)}&contestantid={contestantId}&power={decimalToString(power)}&accuracy={decimalToString(accuracy)}&bearing={decimalToString(bearing)}&altitude={decimalToString(altitude)}&speed={decimalToString(speed)}";
             return requestException(client, path, HttpMethod.Get, null);
         }
 

@@ -1,5 +1,6 @@
 using Common;
 using Common.DAO;
+using Common.DAO.Proxy;
 using WebProxy = Common.DAO.Proxy.WebProxy;
 using Common.General;
 using Common.NewtonsoftCustomExtension;
@@ -8,6 +9,7 @@ using Common.Utils;
 using Newtonsoft.Json;
 using System;
 using System.Configuration;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Data;
 using System.Globalization;
@@ -123,11 +125,15 @@ namespace Tests.Common
         public void ProxyServesNoExpiredAnswer()
         {
             var proxy = new WebProxy();
-            // a TTL of -1 minute: each entry is past it as soon as it is cached
             typeof(WebProxy).GetField("ttl", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(proxy, -1);
             var client = new HttpClient { BaseAddress = new Uri("http://127.0.0.1:5181/") };
-            proxy.Add(client, "status", HttpMethod.Get, new MemoryStream(new byte[] { 1 }));
-            Assert.False(SpinWait.SpinUntil(() => proxy.Get(client, "status", HttpMethod.Get) != null, 1000));
+            // an entry of a TTL of -1 minute, past it as soon as it is cached; put straight into the
+            // cache, as Add's worker would still wait for more when the test domain unloads
+            var item = new ProxyItem(client, "status", new MemoryStream(new byte[] { 1 }), -1);
+            item.ToByte();
+            var cache = (ConcurrentDictionary<ulong, ProxyItem>)typeof(WebProxy).GetField("cache", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(proxy);
+            cache[item.Key()] = item;
+            Assert.Null(proxy.Get(client, "status", HttpMethod.Get));
         }
     }
 }

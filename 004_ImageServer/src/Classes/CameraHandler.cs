@@ -48,8 +48,14 @@ namespace ImageServer.Classes
                 timer = new Timer(autoUploadHandler, null, new TimeSpan(0, 0, 5), new TimeSpan(0, 1, 0));
             }
             timerRunning = true;
-            process(s);
-            timerRunning = false;
+            try
+            {
+                process(s);
+            }
+            finally
+            {
+                timerRunning = false;
+            }
         }
 
         void autoUploadHandler(object state)

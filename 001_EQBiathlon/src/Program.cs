@@ -22,21 +22,20 @@ namespace EQBiathlon
 				// The version is sent with dashes, e.g. 2025.12.22.1100 becomes 2025-12-22-1100.
 				// This runs off the UI thread so the main form opens without waiting for the
 				// check.
-				VersionCheckResponse VersionCheckResponse = Common.Utils.VersionCheck.CheckVersion("EQBiathlon", VERSION.Replace(".", "-")).Result;
+				VersionCheckResponse response = Common.Utils.VersionCheck.CheckVersion("EQBiathlon", VERSION.Replace(".", "-")).Result;
 				// The TopMost owner form keeps the prompt above the main window.
-				if (VersionCheckResponse != null && VersionCheckResponse.NewVersionExists && MessageBox.Show(new Form
+				if (response != null && response.NewVersionExists && MessageBox.Show(new Form
 				{
 					TopMost = true
-				}, "Version " + VersionCheckResponse.NewVersion + " available, do you want to download it?", "New version", MessageBoxButtons.YesNo) == DialogResult.Yes)
+				}, "Version " + response.NewVersion + " available, do you want to download it?", "New version", MessageBoxButtons.YesNo) == DialogResult.Yes)
 				{
 					// Shell execute opens the link with the system's default handler.
-					ProcessStartInfo startInfo = new ProcessStartInfo(VersionCheckResponse.DownloadLink)
+					ProcessStartInfo startInfo = new ProcessStartInfo(response.DownloadLink)
 					{
 						UseShellExecute = true
 					};
 					Process.Start(startInfo);
 				}
-				return;
 			});
 			Application.Run(new Form1());
 		}

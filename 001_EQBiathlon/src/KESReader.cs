@@ -46,14 +46,14 @@ namespace EQBiathlon
 				}
 				Thread.Sleep(600);
 			}
-			string text2 = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "EQBiathlon");
-			if (!Directory.Exists(text2))
+			string folder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "EQBiathlon");
+			if (!Directory.Exists(folder))
 			{
-				Directory.CreateDirectory(text2);
+				Directory.CreateDirectory(folder);
 			}
 			// One file per day, opened for append so a restart on the same day keeps the earlier
 			// lines, named like yyyy-MM-dd_KES.log.
-			fileWriter = new StreamWriter(new FileStream(text2 + string.Format("/{0:yyyy-MM-dd}_KES.log", DateTime.Today), FileMode.Append));
+			fileWriter = new StreamWriter(new FileStream(folder + string.Format("/{0:yyyy-MM-dd}_KES.log", DateTime.Today), FileMode.Append));
 			WriteToKESLog("Started reading\r\n");
 			log.InfoFormat("Starting reading.");
 			new Task(delegate
@@ -151,44 +151,44 @@ namespace EQBiathlon
 		}
 
 		/// <summary>
-		/// Reads one byte at a time. End of stream or any read error sets flag, which forces a
+		/// Reads one byte at a time. End of stream or any read error sets reconnect, which forces a
 		/// reconnect with 600 ms between attempts. A partial line stays in buffer across
 		/// reconnects.
 		/// </summary>
 		private void readFromNetwork(string address)
 		{
-			bool flag = false;
+			bool reconnect = false;
 			while (!Exiting)
 			{
-				if (flag)
+				if (reconnect)
 				{
 					if (connectTcp(address))
 					{
-						flag = false;
+						reconnect = false;
 					}
 					else
 					{
 						Thread.Sleep(600);
 					}
 				}
-				while (!Exiting && !flag)
+				while (!Exiting && !reconnect)
 				{
 					try
 					{
-						int num = client.GetStream().ReadByte();
-						if (num == -1)
+						int value = client.GetStream().ReadByte();
+						if (value == -1)
 						{
-							flag = true;
+							reconnect = true;
 						}
 						else
 						{
-							buffer += Encoding.ASCII.GetString(new byte[1] { (byte)num });
+							buffer += Encoding.ASCII.GetString(new byte[1] { (byte)value });
 							parse();
 						}
 					}
 					catch (Exception)
 					{
-						flag = true;
+						reconnect = true;
 					}
 				}
 			}
@@ -196,8 +196,7 @@ namespace EQBiathlon
 
 		private void readFromSerial()
 		{
-			string text = port.ReadExisting();
-			buffer += text;
+			buffer += port.ReadExisting();
 			parse();
 		}
 
@@ -223,19 +222,18 @@ namespace EQBiathlon
 		/// </summary>
 		private void parse()
 		{
-			bool num = buffer.EndsWith("\r");
-			string[] array = buffer.Split(new string[1] { "\r" }, StringSplitOptions.RemoveEmptyEntries);
+			bool endsWithCR = buffer.EndsWith("\r");
+			string[] lines = buffer.Split(new string[1] { "\r" }, StringSplitOptions.RemoveEmptyEntries);
 			buffer = "";
-			if (!num && array.Length != 0)
+			if (!endsWithCR && lines.Length != 0)
 			{
-				buffer = array.Last();
-				array = array.Take(array.Length - 1).ToArray();
+				buffer = lines.Last();
+				lines = lines.Take(lines.Length - 1).ToArray();
 			}
-			string[] array2 = array;
-			foreach (string text in array2)
+			foreach (string line in lines)
 			{
-				WriteToKESLog(text);
-				parseLine(text);
+				WriteToKESLog(line);
+				parseLine(line);
 			}
 		}
 
@@ -255,64 +253,64 @@ namespace EQBiathlon
 			try
 			{
 				this.Data?.Invoke(this, line);
-				int.TryParse(line.Substring(0, 1), out var result);
-				switch (result)
+				int.TryParse(line.Substring(0, 1), out var recordType);
+				switch (recordType)
 				{
 				case 1:
 				{
 					connected = true;
 					// A lane of "00" trims to an empty string, so int.Parse throws and the line is
 					// only logged.
-					int lane2 = int.Parse(line.Substring(1, 2).TrimStart('0'));
+					int lane = int.Parse(line.Substring(1, 2).TrimStart('0'));
 					// The prone/stand value is the single character at position 9.
 					int pronestand = int.Parse(line.Substring(9, 1));
-					OnLaneBeginning(lane2, pronestand);
+					OnLaneBeginning(lane, pronestand);
 					break;
 				}
 				case 2:
 				{
 					connected = true;
-					int lane2 = int.Parse(line.Substring(1, 2).TrimStart('0'));
+					int lane = int.Parse(line.Substring(1, 2).TrimStart('0'));
 					int number = int.Parse(line.Substring(3).TrimStart('0'));
-					OnShootersNumber(lane2, number);
+					OnShootersNumber(lane, number);
 					break;
 				}
 				case 3:
 				{
 					connected = true;
-					int lane2 = int.Parse(line.Substring(1, 2).TrimStart('0'));
-					OnHitOrMiss(lane2);
+					int lane = int.Parse(line.Substring(1, 2).TrimStart('0'));
+					OnHitOrMiss(lane);
 					break;
 				}
 				case 4:
 				{
 					connected = true;
-					int lane2 = int.Parse(line.Substring(1, 2).TrimStart('0'));
-					string flaps2 = line.Substring(3);
-					OnHit(lane2, flaps2);
+					int lane = int.Parse(line.Substring(1, 2).TrimStart('0'));
+					string flaps = line.Substring(3);
+					OnHit(lane, flaps);
 					break;
 				}
 				case 5:
 				{
 					connected = true;
-					int lane2 = int.Parse(line.Substring(1, 2).TrimStart('0'));
+					int lane = int.Parse(line.Substring(1, 2).TrimStart('0'));
 					// For this type the flaps start at position 9, not right after the lane.
-					string flaps2 = line.Substring(9);
-					OnLeave(lane2, flaps2);
+					string flaps = line.Substring(9);
+					OnLeave(lane, flaps);
 					break;
 				}
 				case 6:
 				{
 					connected = true;
-					int lane2 = int.Parse(line.Substring(1, 2).TrimStart('0'));
-					OnClear(lane2);
+					int lane = int.Parse(line.Substring(1, 2).TrimStart('0'));
+					OnClear(lane);
 					break;
 				}
 				case 7:
 				{
 					connected = true;
-					int lane2 = int.Parse(line.Substring(1, 2).TrimStart('0'));
-					OnStop(lane2);
+					int lane = int.Parse(line.Substring(1, 2).TrimStart('0'));
+					OnStop(lane);
 					break;
 				}
 				// Type 8 carries no fields but still counts as a keepalive.
@@ -322,9 +320,9 @@ namespace EQBiathlon
 				case 9:
 				{
 					connected = true;
-					int lane2 = int.Parse(line.Substring(1, 2).TrimStart('0'));
-					string flaps2 = line.Substring(3);
-					OnMiss(lane2, flaps2);
+					int lane = int.Parse(line.Substring(1, 2).TrimStart('0'));
+					string flaps = line.Substring(3);
+					OnMiss(lane, flaps);
 					break;
 				}
 				default:

@@ -15,7 +15,7 @@ namespace EQBiathlon
 			Stop = 7,
 			Miss = 9
 		}
-		private KESTypes kESTypes;
+		private KESTypes kesType;
 
 		public int lane
 		{
@@ -44,9 +44,9 @@ namespace EQBiathlon
 			set;
 		} = "00000";
 
-		public KESEventArgs(KESTypes kESTypes, int lane)
+		public KESEventArgs(KESTypes kesType, int lane)
 		{
-			this.kESTypes = kESTypes;
+			this.kesType = kesType;
 			this.lane = lane;
 		}
 
@@ -54,23 +54,23 @@ namespace EQBiathlon
 		/// The third argument is stored in number only for ShootersNumber and in pronestand only
 		/// for Beginning; for any other type it is dropped.
 		/// </summary>
-		public KESEventArgs(KESTypes KESType, int lane, int NumberProneStand)
+		public KESEventArgs(KESTypes kesType, int lane, int numberProneStand)
 		{
-			kESTypes = KESType;
+			this.kesType = kesType;
 			this.lane = lane;
-			if (KESType == KESTypes.ShootersNumber)
+			if (kesType == KESTypes.ShootersNumber)
 			{
-				number = NumberProneStand;
+				number = numberProneStand;
 			}
-			else if (KESType == KESTypes.Beginning)
+			else if (kesType == KESTypes.Beginning)
 			{
-				pronestand = NumberProneStand;
+				pronestand = numberProneStand;
 			}
 		}
 
-		public KESEventArgs(KESTypes KESType, int lane, string flaps)
+		public KESEventArgs(KESTypes kesType, int lane, string flaps)
 		{
-			kESTypes = KESType;
+			this.kesType = kesType;
 			this.lane = lane;
 			this.flaps = flaps;
 		}

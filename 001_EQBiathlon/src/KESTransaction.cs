@@ -30,9 +30,9 @@ namespace EQBiathlon
 
 		public bool Standing => standing;
 
-		public KESTransaction(bool standing, int Lane)
+		public KESTransaction(bool standing, int lane)
 		{
-			this.Lane = Lane;
+			Lane = lane;
 			this.standing = standing;
 		}
 
@@ -50,27 +50,27 @@ namespace EQBiathlon
 		}
 
 		/// <summary>
-		/// Counts a shot, "0" in ShotOrder, and keeps the flaps the record carries (p, in KES
+		/// Counts a shot, "0" in ShotOrder, and keeps the flaps the record carries (in KES
 		/// form). ActionTime is the time since LastAction.
 		/// </summary>
-		public void AddMiss(string p)
+		public void AddMiss(string flaps)
 		{
-			addShot("0", p);
+			addShot("0", flaps);
 		}
 
 		/// <summary>
 		/// As AddMiss, with "1" in ShotOrder.
 		/// </summary>
-		public void AddHit(string p)
+		public void AddHit(string flaps)
 		{
-			addShot("1", p);
+			addShot("1", flaps);
 		}
 
-		private void addShot(string shot, string p)
+		private void addShot(string shot, string flaps)
 		{
 			Shots++;
 			ShotOrder += shot;
-			Flaps = p;
+			Flaps = flaps;
 			ActionTime = DateTime.Now - LastAction;
 			LastAction = DateTime.Now;
 		}

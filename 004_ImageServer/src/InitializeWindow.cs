@@ -26,7 +26,7 @@ namespace ImageServer
 
         private void InitializeWindow_Load(object sender, EventArgs e)
         {
-            this.Text = string.Format("ImageServer - {0} Status Check", "3.2.8");
+            this.Text = string.Format("ImageServer - {0} Status Check", Constants.Version);
         }
 
         bool connectedToUranus;

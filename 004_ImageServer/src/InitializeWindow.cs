@@ -29,7 +29,7 @@ namespace ImageServer
             this.Text = string.Format("ImageServer - {0} Status Check", Constants.Version);
         }
 
-        bool connectedToUranus;
+        bool checkFailed;
         private bool startWebservice()
         {
             lProgressStatusMessages.Text = "Trying to start webservice...";
@@ -46,10 +46,10 @@ namespace ImageServer
 
                     // This must be done; otherwise I get a error the service is already running on port 8282
                     Program.WebServiceHost.AddServiceEndpoint(typeof(IService), new WebHttpBinding(), "");
-                    ServiceDebugBehavior stp = Program.WebServiceHost.Description.Behaviors.Find<ServiceDebugBehavior>();
+                    ServiceDebugBehavior debugBehavior = Program.WebServiceHost.Description.Behaviors.Find<ServiceDebugBehavior>();
 
                     Program.WebServiceHost.Description.Behaviors.Add(new InstanceServiceBehavior(() => new Webservice.WebService()));
-                    stp.HttpHelpPageEnabled = true;
+                    debugBehavior.HttpHelpPageEnabled = true;
 
                     Program.WebServiceHost.Open();
                     InitializeWindow.log.InfoFormat("Starting webserice on http://{0}:8282/", ip);
@@ -77,7 +77,7 @@ namespace ImageServer
 
         private void InitializeWindow_Shown(object sender, EventArgs e)
         {
-            connectedToUranus = false;
+            checkFailed = false;
 
             pbAllOk.Visible = false;
 
@@ -86,7 +86,7 @@ namespace ImageServer
             {
                 MessageBox.Show("Could not start the local webservice. Check the log for more details.", "Failed starting local webservice.", MessageBoxButtons.OK, MessageBoxIcon.Error);
                 InitializeWindow.log.Error("Could not find the local webservice");
-                connectedToUranus = true;
+                checkFailed = true;
             }
             lProgressStatusMessages.Text = "Checking VAST server service...";
             WaitNSeconds(1);
@@ -124,18 +124,18 @@ namespace ImageServer
                     {
                         InitializeWindow.log.Error("None of VAST Uranus Watch Dog service or ST7501 Uranus Watch Dog service is not started or installed.");
                         MessageBox.Show("Make sure the service 'VAST Uranus Watch Dog' is installed and started.", "VAST Service not running", MessageBoxButtons.OK, MessageBoxIcon.Error);
-                        connectedToUranus = true;
+                        checkFailed = true;
                     }
                 }
             }
 
-            if (!connectedToUranus)
+            if (!checkFailed)
             {
                 if (!checkVast())
                     return;
             }
 
-            if (connectedToUranus == false)
+            if (checkFailed == false)
             {
                 // All is OK (Uranus and webservice is OK)
                 lProgressStatusMessages.Visible = false;
@@ -147,7 +147,7 @@ namespace ImageServer
             }
 
             this.Close();
-            this.DialogResult = (connectedToUranus) ? DialogResult.Cancel : DialogResult.OK;
+            this.DialogResult = (checkFailed) ? DialogResult.Cancel : DialogResult.OK;
         }
 
         private bool checkVast()
@@ -156,8 +156,8 @@ namespace ImageServer
 
             WaitNSeconds(1);
 
-            VastStatus vconnected = Program.VastServer.Connect(null);
-            if (vconnected == VastStatus.INVALIDUSER || vconnected == VastStatus.STATUS_ERROR)
+            VastStatus status = Program.VastServer.Connect(null);
+            if (status == VastStatus.INVALIDUSER || status == VastStatus.STATUS_ERROR)
             {
                 this.groupBox1.Visible = true;
                 this.label1.Visible = true;
@@ -174,14 +174,14 @@ namespace ImageServer
             return true;
         }
 
-        private void WaitNSeconds(int sconds)
+        private void WaitNSeconds(int seconds)
         {
-            if (sconds < 1)
+            if (seconds < 1)
             {
                 return;
             }
 
-            DateTime _desired = DateTime.Now.AddSeconds(sconds);
+            DateTime _desired = DateTime.Now.AddSeconds(seconds);
             while (DateTime.Now < _desired)
             {
                 System.Windows.Forms.Application.DoEvents();

@@ -209,7 +209,7 @@ namespace ImageServer
 
             // And save the variables to the Settings.
             ImageServer.Properties.Settings.Default.vastip = Program.VastServer.ipAddress;
-            ImageServer.Properties.Settings.Default.vastusername = Program.VastServer.username; ;
+            ImageServer.Properties.Settings.Default.vastusername = Program.VastServer.username;
             ImageServer.Properties.Settings.Default.vastpassword = Program.VastServer.password;
             ImageServer.Properties.Settings.Default.Save();
 

@@ -45,7 +45,7 @@ namespace ImageServer
             this.btnFailedUpload.TabIndex = 14;
             this.btnFailedUpload.Text = "Upload all";
             this.btnFailedUpload.UseVisualStyleBackColor = true;
-            this.btnFailedUpload.Click += new System.EventHandler(this.button1_Click);
+            this.btnFailedUpload.Click += new System.EventHandler(this.btnFailedUpload_Click);
             // 
             // label1
             // 

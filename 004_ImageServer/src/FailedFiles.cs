@@ -59,7 +59,7 @@ namespace ImageServer
             }
         }
 
-        private void button1_Click(object sender, EventArgs e)
+        private void btnFailedUpload_Click(object sender, EventArgs e)
         {
             btnFailedUpload.Enabled = false;
             foreach (ListViewItem i in lvFailedFiles.Items)

@@ -33,29 +33,29 @@ namespace ImageServer.Classes
 
         public VastServer()
         {
-            var camh = new CameraHandler(1);
-            camh.Processed += processedEvent;
-            handlers.Add(camh);
+            var cameraHandler = new CameraHandler(1);
+            cameraHandler.Processed += processedEvent;
+            handlers.Add(cameraHandler);
 
-            camh = new CameraHandler(2);
-            camh.Processed += processedEvent;
-            handlers.Add(camh);
+            cameraHandler = new CameraHandler(2);
+            cameraHandler.Processed += processedEvent;
+            handlers.Add(cameraHandler);
 
-            camh = new CameraHandler(3);
-            camh.Processed += processedEvent;
-            handlers.Add(camh);
+            cameraHandler = new CameraHandler(3);
+            cameraHandler.Processed += processedEvent;
+            handlers.Add(cameraHandler);
 
-            camh = new CameraHandler(4);
-            camh.Processed += processedEvent;
-            handlers.Add(camh);
+            cameraHandler = new CameraHandler(4);
+            cameraHandler.Processed += processedEvent;
+            handlers.Add(cameraHandler);
 
-            var fileh = new FileHandler(5);
-            fileh.Processed += processedEvent;
-            handlers.Add(fileh);
+            var fileHandler = new FileHandler(5);
+            fileHandler.Processed += processedEvent;
+            handlers.Add(fileHandler);
 
-            var picth = new PhotoHandler(6);
-            picth.Processed += processedEvent;
-            handlers.Add(picth);
+            var photoHandler = new PhotoHandler(6);
+            photoHandler.Processed += processedEvent;
+            handlers.Add(photoHandler);
         }
         private void processedEvent(object sender, EventArgsT<List<Image>> e)
         {
@@ -192,10 +192,10 @@ namespace ImageServer.Classes
         public byte[] GetImage(DateTime time, int id, String resolution = "")
         {
             // Create a uri
-            var uriAuthority = new Uri($"http://{ipAddress}:3454/Snapshot/snapshot.cgi?camera=C_{id}&time={time.ToUniversalTime().ToString("yyyyMMdd_HHmmss.fff", System.Globalization.CultureInfo.InvariantCulture)}{(string.IsNullOrEmpty(resolution) ? "" : "&resolution="+resolution)}");
-            log.DebugFormat("Trying to get image: {0} from VAST server",uriAuthority);
+            var uri = new Uri($"http://{ipAddress}:3454/Snapshot/snapshot.cgi?camera=C_{id}&time={time.ToUniversalTime().ToString("yyyyMMdd_HHmmss.fff", System.Globalization.CultureInfo.InvariantCulture)}{(string.IsNullOrEmpty(resolution) ? "" : "&resolution="+resolution)}");
+            log.DebugFormat("Trying to get image: {0} from VAST server",uri);
             byte[] buffer = null;
-            buffer = request(uriAuthority);
+            buffer = request(uri);
             if (buffer == null)
             {
                 throw new System.Exception($"Could not find image for camera {id} and time {time}. Doublecheck that you have selected the correct camera ID");

@@ -194,8 +194,7 @@ namespace ImageServer.Classes
             // Create a uri
             var uri = new Uri($"http://{ipAddress}:3454/Snapshot/snapshot.cgi?camera=C_{id}&time={time.ToUniversalTime().ToString("yyyyMMdd_HHmmss.fff", System.Globalization.CultureInfo.InvariantCulture)}{(string.IsNullOrEmpty(resolution) ? "" : "&resolution="+resolution)}");
             log.DebugFormat("Trying to get image: {0} from VAST server",uri);
-            byte[] buffer = null;
-            buffer = request(uri);
+            byte[] buffer = request(uri);
             if (buffer == null)
             {
                 throw new System.Exception($"Could not find image for camera {id} and time {time}. Doublecheck that you have selected the correct camera ID");
@@ -248,14 +247,14 @@ namespace ImageServer.Classes
             }
             catch (WebException ex)
             { //Every query would be 404, thats it..
-                if (ex.Response != null && ex.Response != null
+                if (ex.Response != null
                  && ((HttpWebResponse)ex.Response).StatusCode == HttpStatusCode.NotFound)
                 {
                     //data not found it means that we have connection
                     log.DebugFormat("VAST Server {0} found with DIGEST auth", ipAddress);
                     Status = VastStatus.CONNECTEDDIGEST;
                 }
-                else if (ex.Response != null && ex.Response != null
+                else if (ex.Response != null
                  && ((HttpWebResponse)ex.Response).StatusCode == HttpStatusCode.Unauthorized)
                 {
                     Status = VastStatus.INVALIDUSER;

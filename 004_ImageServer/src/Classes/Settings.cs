@@ -44,8 +44,7 @@ namespace ImageServer.Classes
                  time.ToString("yyyy-MM-ddTHH:mm:ss.fff", CultureInfo.InvariantCulture), OriginalName,this.Offset,Contestant != null ? Contestant.UID : 0);
             byte[] bytes = System.Text.Encoding.UTF8.GetBytes(subject);
             // The UTF-8 bytes are Base64 encoded, so ImageUpload.Post can restore the exact text.
-            string base64 = Convert.ToBase64String(bytes);
-            return base64;
+            return Convert.ToBase64String(bytes);
         }
     }
 }

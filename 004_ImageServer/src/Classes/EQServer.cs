@@ -106,7 +106,7 @@ namespace ImageServer.Classes
             // With a resume time, the window runs from that time to one day later, for example
             // 10:00:00.001 to 10:00:00.001 the next day. Otherwise the window is TimePeriodFrom to
             // TimePeriodTo from the settings.
-            DateTime toDate = fromTime.HasValue ? (fromTime ?? DateTime.Now).AddDays(1) : s.TimePeriodTo;
+            DateTime toDate = fromTime.HasValue ? fromTime.Value.AddDays(1) : s.TimePeriodTo;
             try
             {
                 passes = PublicApi.Instance.GetPass(@event.UID, s.StationId, fromTime ?? s.TimePeriodFrom, toDate, s.Gpio);

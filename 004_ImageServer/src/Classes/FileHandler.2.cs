@@ -86,13 +86,11 @@ namespace ImageServer.Classes
 
                             if (!String.IsNullOrEmpty(i.File))
                             {
-                                String s = i.File;
                                 Regex rem = new Regex(@".*C_(\d+)_(\d+).*");
-                                MatchCollection mc = rem.Matches(s);
+                                MatchCollection mc = rem.Matches(i.File);
                                 if (mc.Count > 0 && mc[0].Groups.Count == 3)
                                 {
-                                    string cameraId = mc[0].Groups[1].ToString();
-                                    camId = cameraId;
+                                    camId = mc[0].Groups[1].ToString();
                                     i.Data = File.ReadAllBytes(i.File);
 
                                 }

@@ -1,7 +1,6 @@
 namespace Common.Timing
 {
     using System;
-    using System;
 
     public class Photo
     {

@@ -62,13 +62,11 @@ namespace Common.Timing
                     missSum = (tid.Tillegg.Split('+').Select(x => 5 - Int32.Parse(x)).Sum());
                 } catch {}
 
-                var t = ( (decimal)(missSum * this.SkyteTreffPoeng) + poeng);
-                return t;
+                return (decimal)(missSum * this.SkyteTreffPoeng) + poeng;
             }
             else
             {
-                var t = (decimal) this.Poeng.Where(p => p.PlassFra <= tid.Plassering.Klasse && p.PlassTil >= tid.Plassering.Klasse).Select(p => p.Value).FirstOrDefault();
-                return t + poeng;
+                return (decimal) this.Poeng.Where(p => p.PlassFra <= tid.Plassering.Klasse && p.PlassTil >= tid.Plassering.Klasse).Select(p => p.Value).FirstOrDefault() + poeng;
             }
         }
 
@@ -78,8 +76,7 @@ namespace Common.Timing
                 return 0;
 
 
-            var t = (int)this.Poeng.Where(p => p.PlassFra <= tid.Plassering.Klasse && p.PlassTil >= tid.Plassering.Klasse).Select(p => p.BonusSekunder).FirstOrDefault();
-            return t;
+            return this.Poeng.Where(p => p.PlassFra <= tid.Plassering.Klasse && p.PlassTil >= tid.Plassering.Klasse).Select(p => p.BonusSekunder).FirstOrDefault();
         }
     }
 }

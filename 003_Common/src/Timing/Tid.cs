@@ -88,7 +88,7 @@ namespace Common.Timing
                     r = r < 0 ? (ulong)0 : r;
                     p = p > 999999 ? (ulong)999999 : p;
                     p = p < 0 ? (ulong)0 : p;
-                    ret = ((ulong)(999999 - p)) * (ulong)Math.Pow(10, 12) + ((ulong)(999 - r)) * (ulong)Math.Pow(10, 9) + t;
+                    ret = (999999 - p) * (ulong)Math.Pow(10, 12) + (999 - r) * (ulong)Math.Pow(10, 9) + t;
                 }
             }
 

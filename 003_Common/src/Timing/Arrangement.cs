@@ -47,7 +47,6 @@ namespace Common.Timing
             Sortering = @event.Sortering;
             KlubbFormat = @event.KlubbFormat;
             ForsteStart = @event.ForsteStart;
-            KlubbFormat = @event.KlubbFormat;
             navnFormat = @event.navnFormat;
             Forbund = @event.Forbund;
             Kjede = @event.Kjede;

@@ -34,7 +34,6 @@ namespace Common.Timing
                 SplittTotal = data.SplittTotal;
                 SplittKjonn = data.SplittKjonn;
                 SplittKlasse = data.SplittKlasse;
-                SplittTotal = data.SplittTotal;
                 Total = data.Total;
                 TotalFormatert = data.TotalFormatert;
                 TotalRunde = data.TotalRunde;

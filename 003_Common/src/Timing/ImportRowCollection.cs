@@ -187,9 +187,7 @@ namespace Common.Timing
         /// <returns>Date and time as a string</returns>
         public string FormatDateTime(string str, DateTime? date = null)
         {
-            var tmp = GetDateTime(str, date);
-
-            return tmp?.ToString("yyyy-MM-dd HH:mm:ss.fff", CultureInfo.InvariantCulture);
+            return GetDateTime(str, date)?.ToString("yyyy-MM-dd HH:mm:ss.fff", CultureInfo.InvariantCulture);
         }
 
         /// <summary>

@@ -26,7 +26,7 @@ namespace Common.Timing
 
                 default:
                     var wordcollection = str.Split(' ');
-                    var item = new System.Collections.Generic.List<string>();
+                    var formattedWords = new System.Collections.Generic.List<string>();
                     foreach (var word in wordcollection)
                     {
                         if (String.IsNullOrWhiteSpace(word))
@@ -34,14 +34,14 @@ namespace Common.Timing
 
                         if (lengthSensitive && word.Length <= 3)
                         {
-                            item.Add(word);
+                            formattedWords.Add(word);
                         }
                         else
                         {
-                            item.Add(System.Globalization.CultureInfo.CurrentCulture.TextInfo.ToTitleCase(word.ToLower()));
+                            formattedWords.Add(System.Globalization.CultureInfo.CurrentCulture.TextInfo.ToTitleCase(word.ToLower()));
                         }
                     }
-                    return string.Join(" ", item);
+                    return string.Join(" ", formattedWords);
             }
         }
 

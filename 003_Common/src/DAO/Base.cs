@@ -186,7 +186,6 @@ namespace Common.DAO {
 
 			HttpResponseMessage response;
 			Stream stream;
-			System.IO.Stream result;
 
 			response = await client.SendAsync(r).ConfigureAwait(continueOnCapturedContext: false);
 			if (!response.IsSuccessStatusCode) {
@@ -194,10 +193,8 @@ namespace Common.DAO {
 			}
 			stream = await response.Content.ReadAsStreamAsync().ConfigureAwait(continueOnCapturedContext: false);
 
-			result = stream;
-
-			if (log.IsDebugEnabled && sw.ElapsedMilliseconds > logoffset) log.DebugFormat("{4} Request for {0}{1} returned {2} bytes and took {3}ms ", client.BaseAddress, path, result.Length, sw.ElapsedMilliseconds, method.Method);
-			return result;
+			if (log.IsDebugEnabled && sw.ElapsedMilliseconds > logoffset) log.DebugFormat("{4} Request for {0}{1} returned {2} bytes and took {3}ms ", client.BaseAddress, path, stream.Length, sw.ElapsedMilliseconds, method.Method);
+			return stream;
 		}
 
 		private async System.Threading.Tasks.Task<Stream> doRequestException(HttpClient client, string path, HttpMethod method, StringContent data = null, bool compress = false, HttpRequestHeaders headers = null) {

@@ -52,9 +52,9 @@ namespace Common.DAO.Proxy {
 
 		public Stream Get(HttpClient client, string path, HttpMethod method) {
 			if (ttl == 0) return null;
-			var key = new ProxyItem(client, path, null, 60);
-			if (cache.TryGetValue(key.Key(), out key) && key.Expires >= DateTime.Now) {
-				return key.ToStream();
+			var item = new ProxyItem(client, path, null, 60);
+			if (cache.TryGetValue(item.Key(), out item) && item.Expires >= DateTime.Now) {
+				return item.ToStream();
 			}
 			return null;
 		}

@@ -61,7 +61,7 @@ namespace Common.DAO
         {
             // The cast means any content other than StringContent throws InvalidCastException;
             // headers are passed as null.
-            return requestException(client, path, method, (StringContent)data, ignoreproxy, compress, (HttpRequestHeaders)null);
+            return requestException(client, path, method, (StringContent)data, ignoreproxy, compress, null);
         }
 
         protected override string pathBuilder(string path, string version = "v1")

@@ -178,13 +178,13 @@ namespace Common.ActionResults
             }
             Dataset.Tables.Add(dt);
 
-            string uh = request.RequestUri.PathAndQuery;
+            string pathAndQuery = request.RequestUri.PathAndQuery;
 
             var report_dir = Config.GetAppSetting<string>("report_dir", "");
 
             int eventId = 0;
             Regex rgx = new Regex(@"\/(\d+)");
-            var match = rgx.Match(uh);
+            var match = rgx.Match(pathAndQuery);
             if (match.Success)
             {
                 eventId = int.Parse(match.Groups[1].ToString());
@@ -211,19 +211,19 @@ namespace Common.ActionResults
 
             string reporttype = "total";
 
-            if (uh.Contains("/Class"))
+            if (pathAndQuery.Contains("/Class"))
             {
                 reporttype = "class";
             }
-            else if (uh.Contains("/Gender"))
+            else if (pathAndQuery.Contains("/Gender"))
             {
                 reporttype = "gender";
             }
-            else if (uh.Contains("/Search"))
+            else if (pathAndQuery.Contains("/Search"))
             {
                 reporttype = "search";
             }
-            else if (uh.Contains("/Competition"))
+            else if (pathAndQuery.Contains("/Competition"))
             {
                 reporttype = "teamcompetition";
             }
@@ -1042,35 +1042,35 @@ namespace Common.ActionResults
             dt.Columns.Add("ContestantTeamLeader");
 
             int idx = 0;
-            foreach (Deltaker time in cs.Items.Values)
+            foreach (Deltaker contestant in cs.Items.Values)
             {
                 DataRow row = dt.NewRow();
-                EtappeDeltaker edeltaker = time.EtappeDeltaker.First().Value;
+                EtappeDeltaker edeltaker = contestant.EtappeDeltaker.First().Value;
 
                 row.SetField("idx", idx++);
-                row.SetField("ContestantId", time.UID);
-                row.SetField("ParticipantId", time.Utover.UID);
+                row.SetField("ContestantId", contestant.UID);
+                row.SetField("ParticipantId", contestant.Utover.UID);
                 row.SetField("RaceContestantId", edeltaker.UID);
-                row.SetField("Bib", time.Startnummer ?? 0);
-                row.SetField("Firstname", time.Utover.Fornavn);
-                row.SetField("Surname", time.Utover.Etternavn);
-                row.SetField("NameFormatted", time.Utover.NavnFormatert);
-                row.SetField("Gender", time.Utover.Kjonn);
-                row.SetField("BirthDateTime", time.Utover.Fodt);
-                row.SetField("City", time.Utover.Poststed);
-                row.SetField("Nation", time.Utover.Land.ISO2);
-                row.SetField("ClubId", time.Klubb.UID);
-                row.SetField("Club", time.Klubb.Navn);
-                row.SetField("TeamId", time.Team.UID);
-                row.SetField("Team", time.Team.Navn);
-                row.SetField("ClubTeamFormatted", time.KlubbTeamFormatert);
-                row.SetField("Chips", time.Chips);
-                row.SetField("EventId", time.Arrangement.UID);
-                row.SetField("EventName", time.Arrangement.Navn);
-                row.SetField("ClassId", time.Klasse.UID);
-                row.SetField("ClassName", time.Klasse.Navn);
-                row.SetField("GroupId", time.Pulje.UID);
-                row.SetField("GroupName", time.Pulje.Navn);
+                row.SetField("Bib", contestant.Startnummer ?? 0);
+                row.SetField("Firstname", contestant.Utover.Fornavn);
+                row.SetField("Surname", contestant.Utover.Etternavn);
+                row.SetField("NameFormatted", contestant.Utover.NavnFormatert);
+                row.SetField("Gender", contestant.Utover.Kjonn);
+                row.SetField("BirthDateTime", contestant.Utover.Fodt);
+                row.SetField("City", contestant.Utover.Poststed);
+                row.SetField("Nation", contestant.Utover.Land.ISO2);
+                row.SetField("ClubId", contestant.Klubb.UID);
+                row.SetField("Club", contestant.Klubb.Navn);
+                row.SetField("TeamId", contestant.Team.UID);
+                row.SetField("Team", contestant.Team.Navn);
+                row.SetField("ClubTeamFormatted", contestant.KlubbTeamFormatert);
+                row.SetField("Chips", contestant.Chips);
+                row.SetField("EventId", contestant.Arrangement.UID);
+                row.SetField("EventName", contestant.Arrangement.Navn);
+                row.SetField("ClassId", contestant.Klasse.UID);
+                row.SetField("ClassName", contestant.Klasse.Navn);
+                row.SetField("GroupId", contestant.Pulje.UID);
+                row.SetField("GroupName", contestant.Pulje.Navn);
                 row.SetField("RaceId", edeltaker.Etappe.UID);
                 row.SetField("RaceName", edeltaker.Etappe.Navn);
                 row.SetField("StartingTime", edeltaker.Starttid);
@@ -1078,19 +1078,19 @@ namespace Common.ActionResults
                 row.SetField("WaveStartingTime", edeltaker.StarttidNetto);
                 row.SetField("StartOrder", edeltaker.Startrekkefolge);
                 row.SetField("AlternativeBib", edeltaker.Startnummer);
-                row.SetField("Status", time.Status.ToString());
-                row.SetField("NationISO", time.Utover.Land.ISO2.ToLower());
-                row.SetField("NationIOC", time.Utover.Land.IOC);
-                row.SetField("ClassIsRanked", time.Klasse.Rangering);
-                row.SetField("ClassGender", time.Klasse.Kjonn);
-                row.SetField("ClassAgeFrom", time.Klasse.AlderFom);
-                row.SetField("ClassAgeTo", time.Klasse.AlderTom);
-                row.SetField("UCICode", CSV.LicenceValue(1, time.Lisens)); //UCI-Lisence
-                row.SetField("FISCode", CSV.LicenceValue(4, time.Lisens)); //FIS-Lisence
-                row.SetField("ContestantTeamId", time.Lag.UID);
-                row.SetField("ContestantTeamName", time.Lag.Navn);
-                row.SetField("ContestantTeamShortName", time.Lag.Kortnavn);
-                row.SetField("ContestantTeamLeader", time.Lag.Leder);
+                row.SetField("Status", contestant.Status.ToString());
+                row.SetField("NationISO", contestant.Utover.Land.ISO2.ToLower());
+                row.SetField("NationIOC", contestant.Utover.Land.IOC);
+                row.SetField("ClassIsRanked", contestant.Klasse.Rangering);
+                row.SetField("ClassGender", contestant.Klasse.Kjonn);
+                row.SetField("ClassAgeFrom", contestant.Klasse.AlderFom);
+                row.SetField("ClassAgeTo", contestant.Klasse.AlderTom);
+                row.SetField("UCICode", CSV.LicenceValue(1, contestant.Lisens)); //UCI-Lisence
+                row.SetField("FISCode", CSV.LicenceValue(4, contestant.Lisens)); //FIS-Lisence
+                row.SetField("ContestantTeamId", contestant.Lag.UID);
+                row.SetField("ContestantTeamName", contestant.Lag.Navn);
+                row.SetField("ContestantTeamShortName", contestant.Lag.Kortnavn);
+                row.SetField("ContestantTeamLeader", contestant.Lag.Leder);
                 dt.Rows.Add(row);
             }
             return dt;
@@ -1151,24 +1151,24 @@ namespace Common.ActionResults
             }
 
 
-            System.Collections.IEnumerator cs = report.Dictionary.Connections.GetEnumerator();
+            System.Collections.IEnumerator connections = report.Dictionary.Connections.GetEnumerator();
             DataSet dsoverall = new DataSet();
             dsoverall.DataSetName = "Data";
-            while (cs.MoveNext())
+            while (connections.MoveNext())
             {
-                var cc = cs.Current;
-                if (cc is FastReport.Data.OdbcDataConnection)
+                var connection = connections.Current;
+                if (connection is FastReport.Data.OdbcDataConnection)
                 {
-                    System.Collections.IEnumerator gg = ((FastReport.Data.OdbcDataConnection)cc).Tables.GetEnumerator();
+                    System.Collections.IEnumerator tables = ((FastReport.Data.OdbcDataConnection)connection).Tables.GetEnumerator();
 
-                    while (gg.MoveNext())
+                    while (tables.MoveNext())
                     {
 
-                        object cur = gg.Current;
-                        string tblname = ((FastReport.Data.DataComponentBase)gg.Current).Alias;
+                        object table = tables.Current;
+                        string tblname = ((FastReport.Data.DataComponentBase)tables.Current).Alias;
 
-                        DataTable dt = ((FastReport.Data.TableDataSource)cur).Table.Clone();
-                        foreach (DataRow dr in ((FastReport.Data.TableDataSource)cur).Table.Rows)
+                        DataTable dt = ((FastReport.Data.TableDataSource)table).Table.Clone();
+                        foreach (DataRow dr in ((FastReport.Data.TableDataSource)table).Table.Rows)
                         {
                             dt.Rows.Add(dr.ItemArray);
                         }
@@ -1231,16 +1231,16 @@ namespace Common.ActionResults
                 time = (long)(Math.Ceiling(time / overshoot) * overshoot);
             }
 
-            long hours = time / (1000 * 60 * 60 * 24);
-            long padhours = (time - hours * 24 * 60 * 60 * 1000) / (1000 * 60 * 60);
-            long mins = (time - hours * 24 * 60 * 60 * 1000 - padhours * 1000 * 60 * 60) / (1000 * 60);
-            long secs = (time - hours * 24 * 60 * 60 * 1000 - padhours * 1000 * 60 * 60 - mins * 1000 * 60) / 1000;
+            long days = time / (1000 * 60 * 60 * 24);
+            long hours = (time - days * 24 * 60 * 60 * 1000) / (1000 * 60 * 60);
+            long mins = (time - days * 24 * 60 * 60 * 1000 - hours * 1000 * 60 * 60) / (1000 * 60);
+            long secs = (time - days * 24 * 60 * 60 * 1000 - hours * 1000 * 60 * 60 - mins * 1000 * 60) / 1000;
             long ms = time % 1000;
 
             string resolutionFormat = "";
             string dnf = "mm\\:ss";
 
-            if (hours == 0 && padhours == 0 && mins < 10)
+            if (days == 0 && hours == 0 && mins < 10)
             {
                 dnf = "m\\:ss";
             }
@@ -1254,13 +1254,13 @@ namespace Common.ActionResults
                 }
             }
 
-            var timeString = new TimeSpan((int)hours, (int)padhours, (int)mins, (int)secs, (int)ms).ToString(dnf + resolutionFormat);
+            var timeString = new TimeSpan((int)days, (int)hours, (int)mins, (int)secs, (int)ms).ToString(dnf + resolutionFormat);
 
-            if (hours * 24 + padhours == 0)
+            if (days * 24 + hours == 0)
             {
                 return timeString;
             }
-            return string.Format("{0}:{1}", (hours * 24 + padhours), timeString);
+            return string.Format("{0}:{1}", (days * 24 + hours), timeString);
         }
     }
 }

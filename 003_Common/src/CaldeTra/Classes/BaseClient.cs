@@ -20,7 +20,7 @@ namespace Common.CaldeTra.Classes
         private readonly CancellationTokenSource queueTaskCancel = new CancellationTokenSource();
         protected HttpClient client;
         protected DateTime LastSuccess;
-        protected Uri gb;
+        protected Uri baseAddress;
         private Task queueTask;
 
         public bool IsOnline { get; set; } = false;
@@ -28,12 +28,12 @@ namespace Common.CaldeTra.Classes
 
         protected BaseClient(string url, HttpMethod httpMethod = null, int timeout = 1)
         {
-            if (!Uri.TryCreate(url, UriKind.RelativeOrAbsolute, out gb))
+            if (!Uri.TryCreate(url, UriKind.RelativeOrAbsolute, out baseAddress))
                 throw new Exception("Could not create client for " + url);
 
             HttpMethod = httpMethod ?? HttpMethod.Get;
             HttpClientHandler clientHandler = new HttpClientHandler() { UseProxy = false };
-            client = new HttpClient(clientHandler) { BaseAddress = gb, Timeout = new TimeSpan(0, 0, 0, timeout) };
+            client = new HttpClient(clientHandler) { BaseAddress = baseAddress, Timeout = new TimeSpan(0, 0, 0, timeout) };
         }
 
         protected void Send(HttpContent httpContent, NotificationType notificationType, bool async = true, string url = "")

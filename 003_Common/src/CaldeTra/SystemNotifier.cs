@@ -76,7 +76,7 @@ namespace Common.CaldeTra
             });
         }
 
-        public static event EventHandler<Notification> NotifyEvent = (a, c) => { return; };
+        public static event EventHandler<Notification> NotifyEvent = (a, c) => { };
 
         public static void UpdateSubscriptionParameters(NotificationType notificationType, string[] Parameters)
         {

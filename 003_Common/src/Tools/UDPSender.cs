@@ -27,12 +27,12 @@ namespace Common.Tools
             var clients = new List<UdpClient>();
             foreach (var broadcast in broadcasts)
             {
-                var s = new UdpClient();
-                s.EnableBroadcast = true;
+                var client = new UdpClient();
+                client.EnableBroadcast = true;
                 // Connect fixes the default remote endpoint, which is why send can call Send
                 // without naming a target.
-                s.Connect(new IPEndPoint(System.Net.IPAddress.Parse(broadcast), 10006));
-                clients.Add(s);
+                client.Connect(new IPEndPoint(System.Net.IPAddress.Parse(broadcast), 10006));
+                clients.Add(client);
             }
             this.clients = clients;
         }
@@ -42,10 +42,10 @@ namespace Common.Tools
         {
             // ASCII encoding turns any character outside 0–127 into '?', so non-ASCII text reaches
             // the receivers altered.
-            var a = Encoding.ASCII.GetBytes(data);
-            foreach (var c in clients)
+            var bytes = Encoding.ASCII.GetBytes(data);
+            foreach (var client in clients)
             {
-                c.Send(a, a.Length);
+                client.Send(bytes, bytes.Length);
             }
         }
 

@@ -46,15 +46,15 @@ namespace Common.ActionResults
             IEnumerable<string> values;
             if (request.Headers != null && request.Headers.TryGetValues(name, out values))
             {
-                string val = values.FirstOrDefault();
+                string value = values.FirstOrDefault();
                 if (typeof(T) == typeof(string))
                 {
-                    return val;
+                    return value;
                 }
                 else if (typeof(T) == typeof(bool))
                 {
                     bool parsedVal;
-                    if (bool.TryParse(val, out parsedVal))
+                    if (bool.TryParse(value, out parsedVal))
                     {
                         return parsedVal;
                     }
@@ -62,7 +62,7 @@ namespace Common.ActionResults
                 else
                 {
                     int parsedVal;
-                    if (int.TryParse(val, out parsedVal))
+                    if (int.TryParse(value, out parsedVal))
                     {
                         return parsedVal;
                     }

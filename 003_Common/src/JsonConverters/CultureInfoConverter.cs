@@ -11,10 +11,10 @@ namespace Common.JsonConverters
   {
     public override CultureInfo Read(ref Utf8JsonReader reader, Type typeToConvert, JsonSerializerOptions options)
     {
-      var val = reader.GetString();
-      if (reader.TokenType == JsonTokenType.String && !string.IsNullOrEmpty(val))
+      var name = reader.GetString();
+      if (reader.TokenType == JsonTokenType.String && !string.IsNullOrEmpty(name))
       {
-        return CultureInfo.GetCultureInfo(val);
+        return CultureInfo.GetCultureInfo(name);
       }
       else
       {

@@ -16,10 +16,10 @@ namespace Common.JsonConverters
       }
       else
       {
-        var val = reader.GetString();
-        if (reader.TokenType == JsonTokenType.String && !string.IsNullOrEmpty(val))
+        var name = reader.GetString();
+        if (reader.TokenType == JsonTokenType.String && !string.IsNullOrEmpty(name))
         {
-          return (NotificationType)Enum.Parse(typeof(NotificationType), val, true);
+          return (NotificationType)Enum.Parse(typeof(NotificationType), name, true);
         }
         else
         {

@@ -17,10 +17,10 @@ namespace Common.JsonConverters
       }
       else
       {
-        var val = reader.GetString();
-        if (reader.TokenType == JsonTokenType.String && !string.IsNullOrEmpty(val))
+        var name = reader.GetString();
+        if (reader.TokenType == JsonTokenType.String && !string.IsNullOrEmpty(name))
         {
-          return (NotifyClientType)Enum.Parse(typeof(NotifyClientType), val, true);
+          return (NotifyClientType)Enum.Parse(typeof(NotifyClientType), name, true);
         }
         else
         {
